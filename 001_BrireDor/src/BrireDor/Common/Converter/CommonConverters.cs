@@ -1,0 +1,9 @@
+namespace BrireDor.Converters
+{
+    class CommonConverters
+    {
+        public CommonConverters()
+        {
+        }
+    }
+}

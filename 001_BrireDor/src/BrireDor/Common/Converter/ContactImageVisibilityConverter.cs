@@ -1,0 +1,24 @@
+using System;
+using System.Globalization;
+using BrireDor.Models;
+using Xamarin.Forms;
+
+namespace BrireDor.Converters
+{
+    public class ContactImageVisibilityConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var obj = value as ListViewItem<Contact>;
+            if (value != null && obj.Model == null)
+                return false;
+
+            return true;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Globalization;
+using BrireDor.Models;
+using Xamarin.Forms;
+
+namespace BrireDor.Converters
+{
+    public class PortfolioOverviewImageBackgroundConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            var imageType = (OverviewType)value;
+            switch (imageType)
+            {
+                case OverviewType.ComplimentReceived:
+                case OverviewType.FeedbackReceived:
+                    return (Color)Application.Current.Resources["ComplimentDotColor"];
+                case OverviewType.AdHocReceived:
+                case OverviewType.FeedbackGiven:
+                case OverviewType.FeedbackRequested:
+                    return (Color)Application.Current.Resources["ColorPrimary"];
+                case OverviewType.ComplimentGiven:
+                default:
+                    return Color.Transparent;
+            }
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+       {
+            return null;
+       }
+    }
+}

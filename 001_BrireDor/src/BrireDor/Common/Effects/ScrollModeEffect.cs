@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BrireDor.Effects
+{
+    class ScrollModeEffect : RoutingEffect
+    {
+        public ScrollModeEffect() : base("BrireDor.Effects.ScrollModeEffect")
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Xamarin.Forms;
+
+namespace BrireDor.Effects
+{
+    public enum CornersFor
+    {
+        All = 0,
+        TopLeft,
+        TopRight,
+        BottomLeft,
+        BottomRight,
+        TopOnly,
+        BottomOnly,
+        RightOnly,
+        LeftOnly
+    }
+}

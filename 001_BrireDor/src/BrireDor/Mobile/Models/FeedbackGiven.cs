@@ -1,0 +1,9 @@
+namespace BrireDor.Models
+{
+    public class FeedbackGiven : Message
+    {
+        public FeedbackGiven() : base()
+        {
+        }
+    }
+}

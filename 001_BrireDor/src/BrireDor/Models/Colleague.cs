@@ -1,0 +1,10 @@
+using SQLite;
+
+namespace BrireDor.Models
+{
+    [Table("Colleague")]
+    public class Colleague : Contact
+    {
+        public string[] Roles { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace BrireDor.Models
+{
+    public enum ComplimentType
+    {
+        ThumbsUp,
+        Flowers, 
+        Champagne,
+        Cake
+    }
+}

@@ -1,0 +1,12 @@
+namespace BrireDor.Models
+{
+    public enum OverviewType
+    {
+        ComplimentReceived,
+        ComplimentGiven,
+        FeedbackReceived,
+        FeedbackRequested,
+        FeedbackGiven,
+        Others
+    }
+}

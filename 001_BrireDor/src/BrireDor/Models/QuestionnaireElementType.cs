@@ -1,0 +1,12 @@
+namespace BrireDor.Models
+{
+	public enum QuestionnaireElementType
+	{
+		Invalid,
+		Text,
+		MultipleChoice,
+		RangeInput,
+		RatingInput,
+		TextInput
+	}
+}

@@ -1,0 +1,10 @@
+namespace BrireDor.Models
+{
+	public enum QuestionnaireTextElementSize
+	{
+		Body,
+		HeaderSmall,
+		HeaderMedium,
+		HeaderLarge
+	}
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+using BrireDor.Models;
+
+namespace BrireDor.Screens
+{
+	public interface ISelectRecipientDelegate
+	{
+        void ContactsSelected(List<Contact> contacts);
+	}
+}

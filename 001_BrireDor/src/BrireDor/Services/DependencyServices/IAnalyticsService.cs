@@ -1,0 +1,7 @@
+namespace BrireDor.Services.DependencyServices
+{
+    public interface IAnalyticsService
+    {
+        void TrackScreenView(string screenName);
+    }
+}

@@ -1,0 +1,7 @@
+namespace BrireDor.Services.DependencyServices
+{
+    public interface IKeyboardHelper
+    {
+        void HideKeyboard();
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrireDor.Services.DependencyServices
+{
+    public interface IVersionNumberProvider
+    {
+        string GetAppVersion();
+
+        string GetAppBuild();
+    }
+}

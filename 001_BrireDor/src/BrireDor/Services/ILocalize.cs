@@ -1,0 +1,11 @@
+using System.Globalization;
+
+namespace BrireDor.Services
+{
+    public interface ILocalize
+    {
+        void SetAppCulture(CultureInfo ci);
+
+        CultureInfo GetDeviceCultureInfo();
+    }
+}

@@ -1,0 +1,7 @@
+namespace BrireDor.Storage
+{
+	public interface IFileHelper
+	{
+		string GetLocalFilePath(string filename);
+	}
+}

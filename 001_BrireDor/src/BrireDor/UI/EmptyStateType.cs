@@ -1,0 +1,11 @@
+namespace BrireDor.UI
+{
+    public enum EmptyStateType
+    {
+        None,
+        ReceivedOverview,
+        OutgoingOverview,
+        Compliments,
+        Messages
+    }
+}

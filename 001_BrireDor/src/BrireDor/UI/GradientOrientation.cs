@@ -1,0 +1,8 @@
+namespace BrireDor.UI
+{
+    public enum GradientOrientation
+    {
+        Vertical,
+        Horizontal
+    }
+}

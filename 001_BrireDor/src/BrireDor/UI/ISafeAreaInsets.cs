@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace BrireDor.UI
+{
+    public interface ISafeAreaInsets
+    {
+        Thickness Insets();
+    }
+}

@@ -1,0 +1,8 @@
+namespace BrireDor.ValidationRules
+{
+	public interface IValidationRule<T>
+	{
+		string ValidationMessage { get; set; }
+		bool Check(T value);
+	}
+}

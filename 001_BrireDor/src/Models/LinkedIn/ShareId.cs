@@ -1,0 +1,7 @@
+namespace BrireDor.Models
+{
+    public class ShareId
+    {
+        public string id { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using Xamarin.Forms.Xaml;
+
+namespace BrireDor.Screens
+{
+    [XamlCompilation(XamlCompilationOptions.SkipDefaultCompilation)]
+    public partial class Navigation : Xamarin.Forms.TabbedPage
+    {
+        public Navigation()
+        {
+        }
+    }
+}

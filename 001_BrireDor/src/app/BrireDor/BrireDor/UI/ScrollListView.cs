@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace BrireDor.UI
+{
+    public class ScrollListView : ListView
+    {
+        public ScrollListView()
+        {
+        }
+    }
+}

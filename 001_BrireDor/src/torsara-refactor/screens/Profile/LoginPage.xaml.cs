@@ -1,0 +1,98 @@
+using System.Linq;
+using BrireDor.Effects;
+using BrireDor.Helpers;
+using BrireDor.UI;
+using Xamarin.Forms;
+using Xamarin.Forms.Markup;
+using Xamarin.Forms.Xaml;
+
+namespace BrireDor.Screens.Profile
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginEmailPage : BasePage
+    {
+        public LoginEmailPage()
+        {
+            InitializeComponent();
+            SetAccessabilityForButton(ButtonForgotPassword, Constants.AppAccessability.ButtonForgotPassword);
+            SetAccessabilityForButton(ButtonMicroftLogin, Constants.AppAccessability.ButtonMicroftLogin);
+            SetAccessabilityForButton(ButtonGoogleLogin, Constants.AppAccessability.ButtonGoogleLogin);
+            SetAccessabilityForButton(ButtonLogin, Constants.AppAccessability.ButtonLogin);
+#if __IOS__
+            EntryTopSpaceView.WidthRequest = 30;
+#endif
+            TapGestureRecognizer googleLoginRecognizer = new TapGestureRecognizer();
+            googleLoginRecognizer.Tapped += OnGoogleLoginButtonClicked;
+            ButtonGoogleLoginLayout.GestureRecognizers.Add(googleLoginRecognizer);
+           
+            TapGestureRecognizer microsoftLoginRecognizer = new TapGestureRecognizer();
+            microsoftLoginRecognizer.Tapped += OnMicrosoftLoginButtonClicked;
+            ButtonMicrosoftLoginLayout.GestureRecognizers.Add(microsoftLoginRecognizer);
+
+#if AUTOMATED_UI_TEST
+            EntryEmail.Text = "tester@mail.example";
+            EntryPassword.Text = "PASSWORD_PLACEHOLDER";
+            ButtonLogin.IsVisible = true;
+            NextButton.IsVisible = false;
+            EntryEmail.PlaceholderColor = Constants.Color.PlaceHolderColor;
+            EntryEmail.IsPlaceHolderEnabled = true;
+            EntryPassword.PlaceholderColor = Constants.Color.PlaceHolderColor;
+#endif
+        }
+
+
+        private object LoadDataTemplate()
+        {
+            return new ViewCell
+            {
+                View = new CustomRoundCornerFrame
+                {
+                    Margin = new Thickness(20, 0, 20, 8),
+                    StrokeColor = (Color)Application.Current.Resources["ColorBackgroundSecondary"],
+                    BackgroundColor = (Color)Application.Current.Resources["ColorBackground"],
+                    StrokeWidth = 1,
+                    CornerRadius = 5.0f,
+                    Corners = CornersFor.All,
+                    Padding = new Thickness(0),
+                    HasShadow = false,
+                    Content = new Grid
+                    {
+                        Padding = new Thickness(18, 17),
+                        RowSpacing = 0,
+                        ColumnSpacing =0,
+                        RowDefinitions =
+                        {
+                            new RowDefinition {Height = GridLength.Auto },
+                            new RowDefinition {Height = GridLength.Auto }
+                        },
+                        ColumnDefinitions =
+                        {
+                            new ColumnDefinition { Width = GridLength.Star },
+                            new ColumnDefinition { Width = GridLength.Auto }
+                        },
+                        Children =
+                        {
+                            new Label {
+                                Style = (Style)Application.Current.Resources["LabelTitleStyle"],
+                                Margin = new Thickness(0),
+                                HorizontalOptions = LayoutOptions.Start,
+                            }.Bind(Label.TextProperty, "Organisation").Column(0).Row(1),
+                            new Label {
+                                TextColor = (Color)Application.Current.Resources["BoxBorderColor"],
+                                FontSize = 12,
+                                HorizontalOptions = LayoutOptions.Start,
+                                Margin = new Thickness(5,0,0,0),
+                            }.Bind(Label.TextProperty, "Host").Column(0).Row(2),
+                            new Image
+                            {
+                                Source = "arrow_forward",
+                                VerticalOptions = LayoutOptions.Center,
+                                HorizontalOptions = LayoutOptions.End,
+                            }.Row(1).RowSpan(2).Column(1),
+                        }
+                    }
+                }
+            };
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Android.Widget;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+
+
+namespace BrireDor.Droid.Effects {
+	public class ScrollModeEffect : PlatformEffect {
+		protected override void OnAttached()
+		{
+			ListView control = null;
+
+			if (Control is ListView)
+				control = Control as ListView;
+			else if (Container is ListView)
+				control = Container as ListView;
+
+			if (control != null)
+			{
+				control.OverScrollMode = Android.Views.OverScrollMode.Always;
+			}
+		}
+
+		protected override void OnDetached()
+		{
+		}
+	}
+}

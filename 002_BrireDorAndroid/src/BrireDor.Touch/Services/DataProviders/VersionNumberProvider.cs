@@ -1,0 +1,47 @@
+using Android.Content.PM;
+
+using BrireDor.Services.DependencyServices;
+
+using Xamarin.Forms;
+
+namespace BrireDor.Droid.Services.DataProviders
+{
+    public class VersionNumberProvider : IVersionNumberProvider
+    {
+        #region Public Methods
+
+        public string GetAppVersion()
+        {
+            try
+            {
+                PackageInfo info = GetPackageInfo();
+                return info.VersionName;
+            }
+            catch (PackageManager.NameNotFoundException)
+            {
+                return "no build number available";
+            }
+        }
+
+        public string GetAppBuild()
+        {
+            try
+            {
+                int build = GetPackageInfo().VersionCode;
+                return build.ToString();
+            }
+            catch(PackageManager.NameNotFoundException)
+            {
+                return "no version available";
+            }
+		}
+        #endregion
+
+        #region Private Methods
+        PackageInfo GetPackageInfo()
+        {
+            return Forms.Context.PackageManager.GetPackageInfo(Forms.Context.PackageName, 0);
+        }
+        #endregion
+    }
+}
