@@ -2,23 +2,16 @@ using Plugin.SpeechRecognition;
 using System.Reactive.Concurrency;
 using System.Timers;
 using BrireDor.Converters;
-using BrireDor.Domains;
 using BrireDor.Effects;
-using BrireDor.Graphql;
 using BrireDor.Helpers;
-using BrireDor.Messaging.Messages;
 using BrireDor.Models;
-using BrireDor.Resources;
-using BrireDor.Resources.RawContent;
 using BrireDor.Translations;
 using BrireDor.UI;
-using BrireDor.SpeechRecognition;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace BrireDor.Screens.Portfolio
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PortfolioCreatePage : BasePage
     {
         private object GetResource(string key)

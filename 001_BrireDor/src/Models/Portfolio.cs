@@ -4,7 +4,6 @@ using SQLite;
 using System.Collections.ObjectModel;
 using BrireDor.Storage;
 using Newtonsoft.Json;
-using BrireDor.Pages.Portfolio;
 using static BrireDor.Models.OverviewItem;
 using Xamarin.Forms;
 

@@ -129,6 +129,7 @@ namespace BrireDor.Screens.Portfolio
             CloseButtonClick.Clicked += CloseButtonClick_Clicked;
             CreatePortfolioButton.Clicked += CreatePortfolioButton_Clicked;
             ReceivedOverviewListView.ItemTapped += ReceivedOverviewListView_ItemTapped;
+            ReceivedOverviewListView.ItemTemplate = new DataTemplate(CreatePortfolioCell);
             SwipeSuggestionCancelButton.Clicked += SwipeCancelClicked_Clicked;
             CloseButton.Clicked += CloseButton_Clicked;
             ExpandCollapseButton.Clicked += ExpandCollapseButtonClick;
@@ -218,7 +219,7 @@ namespace BrireDor.Screens.Portfolio
                 CreatedDateTime = System.DateTime.Now
             };
 
-            Profile profile = Profile.Current();
+            Models.Profile profile = Models.Profile.Current();
 
             byte[] bytes;
             using (var client = new HttpClient())

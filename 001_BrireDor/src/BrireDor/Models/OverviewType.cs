@@ -7,6 +7,7 @@ namespace BrireDor.Models
         FeedbackReceived,
         FeedbackRequested,
         FeedbackGiven,
-        Others
+        Others,
+        AdHocReceived
     }
 }

@@ -1,11 +1,8 @@
 using System;
-using BrireDor.Common;
 using BrireDor.Translations;
-using LabelsContent = BrireDor.Locales.Labels.LabelsContent;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Microsoft.AppCenter.Analytics;
-using BrireDor.Controls;
 
 namespace BrireDor.Screens.Common
 {

@@ -15,11 +15,11 @@ namespace BrireDor.Screens.Common
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ReactFeedbackComplimentPage : BasePage
     {
-        Feedback feedback;
+        Models.Feedback feedback;
         Compliment compliment;
         bool IsHelpFul;
 
-        public ReactFeedbackComplimentPage(Feedback feedback, Compliment compliment)
+        public ReactFeedbackComplimentPage(Models.Feedback feedback, Compliment compliment)
         {
             InitializeComponent();
             NavigationBarVisible = true;
@@ -41,7 +41,7 @@ namespace BrireDor.Screens.Common
             SetHelpfulLayout(false);
         }
 
-        void SetFeedbackData(Feedback feedback)
+        void SetFeedbackData(Models.Feedback feedback)
         {
             this.feedback = feedback;
 

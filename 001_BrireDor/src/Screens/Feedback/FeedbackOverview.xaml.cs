@@ -10,7 +10,6 @@ using BrireDor.Screens.Compliments;
 using BrireDor.Screens.FeedbackRequest;
 using BrireDor.Screens.Messages;
 using BrireDor.Screens.Portfolio;
-using BrireDor.Screens.Portfolio.Message;
 using BrireDor.Screens.Profile;
 using BrireDor.Services;
 using BrireDor.Services.DataProviders;
@@ -95,7 +94,7 @@ namespace BrireDor.Screens.Feedback
             if (!isSilentRefresh)
                 OverviewListView.IsRefreshing = true;
              
-            var profileResponse = await ServiceFactory.GetProfileService(Profile.Current().EnvironmentHost).GetRequest();
+            var profileResponse = await ServiceFactory.GetProfileService(Models.Profile.Current().EnvironmentHost).GetRequest();
             if (profileResponse.StatusCode == System.Net.HttpStatusCode.OK)
             {
                 await Task.WhenAll(LoadReceivedOverviewList(), LoadOutgoingOverviewList(), LoadMessagesList());

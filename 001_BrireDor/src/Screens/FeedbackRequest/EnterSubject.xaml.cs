@@ -4,7 +4,6 @@ using ImageCircle.Forms.Plugin.Abstractions;
 using BrireDor.Extensions;
 using BrireDor.Models;
 using BrireDor.Screens.Common;
-using BrireDor.Screens.KnowYourTeam;
 using BrireDor.Services;
 using BrireDor.Services.DataProviders;
 using BrireDor.Translations;
@@ -31,7 +30,7 @@ namespace BrireDor.Screens.FeedbackRequest
             NavigationBarVisible = true;
 
             //Setup custom validation options
-            SubjectValidator = new EntryValidator(EntrySubject, new TextLengthValidationRule(minLength: 1, maxLength: 255));
+            SubjectValidator = new EntryValidator(EntrySubject, new TextLengthValidationRule(minLength: 1, value: 255));
 
             //Validation event handlers
             ButtonNext.Clicked += ButtonNext_Clicked;

@@ -4,13 +4,9 @@ using System.Collections.Generic;
 using BrireDor.Effects;
 using BrireDor.Helpers;
 using BrireDor.Models;
-using BrireDor.Models.Role;
 using BrireDor.Models.Temp;
-using BrireDor.Resources.Messages;
-using BrireDor.Screens.Authentication.Login;
 using BrireDor.Screens.Common;
 using BrireDor.Services.DependencyServices;
-using BrireDor.Services.Http;
 using BrireDor.UI;
 
 using Xamarin.Forms;

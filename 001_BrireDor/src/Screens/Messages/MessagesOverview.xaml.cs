@@ -1,23 +1,11 @@
 using System;
 using System.Diagnostics;
 using Xamarin.Forms;
-using BrireDor.Infrastructure;
-using BrireDor.Globals;
 using System.Threading.Tasks;
-using BrireDor.ViewModels.App;
 using Plugin.Connectivity;
-using BrireDor.Screens.Home;
-using Microsoft.AppCenter.Crashes;
-using BrireDor.ModelsRef.Cml;
-using BrireDor.ViewModels.Access;
-using BrireDor.CallLogic;
-using BrireDor.Screens.Compliment;
-using BrireDor.Screens.Conversation;
 using BrireDor.Screens.Feedback;
-using BrireDor.Screens.History;
 using BrireDor.Screens.Portfolio;
 using BrireDor.Screens.Profile;
-using BrireDor.Screens.Settings;
 using BrireDor.Translations;
 using BrireDor.UI;
 using BrireDor.Effects;
@@ -26,13 +14,6 @@ namespace BrireDor.Screens.Messages
 {
 	public partial class MessagesOverview : BasePage
 	{
-		#region Fields
-		private readonly AppViewModel _appViewModel;
-        private bool _isSearch = false;
-        private bool _isWriting = false;
-        private string searchText;
-		#endregion
-
 		#region Layout Fields
 		private Frame MessagesCountFrame;
 		private Label MessagesCountLabel;
@@ -52,16 +33,6 @@ namespace BrireDor.Screens.Messages
 		private StackLayout PortfolioImageLayout;
 		private Label PortfolioLabel;
 		private Image PlusImage;
-		#endregion
-
-		#region Constructors
-		public MessagesOverview()
-		{
-			InitializeComponent();
-			_appViewModel = ((App)App.Current).AppViewModel;
-            MessagingCenter.Subscribe<HomeScreen>(this, "EvaluateTopics", (obj) => { Populate(); Debug.WriteLine("EvaluateTopics"); });
-            MessagingCenter.Subscribe<ListView>(this, "MessagesTopicsToST", (obj) => { _isWriting = true; SpeechToText(); Debug.WriteLine("MessagesTopicsToST"); });
-		}
 		#endregion
 
 		#region Layout
@@ -215,14 +186,7 @@ namespace BrireDor.Screens.Messages
 			AbsoluteLayout.SetLayoutBounds(mainGrid, new Rectangle(0, 0, 1, 1));
 			AbsoluteLayout.SetLayoutFlags(mainGrid, AbsoluteLayoutFlags.All);
 
-			var itemTemplate = new DataTemplate();
-			var templateLoader = new MessageTemplateLoader
-			{
-				parentValues = new object[] { itemTemplate, ListView, mainGrid, rootLayout, this },
-				root = this
-			};
-			((Xamarin.Forms.Internals.IDataTemplate)itemTemplate).LoadTemplate = templateLoader.LoadDataTemplate;
-			ListView.ItemTemplate = itemTemplate;
+			ListView.ItemTemplate = new DataTemplate(CreateMessageCell);
 
 			// Plus menu overlay
 			var overlayTap = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -498,202 +462,5 @@ namespace BrireDor.Screens.Messages
 		}
 
 		#endregion
-
-		#region Event Handlers
-
-		async void PortfolioImageLayout_Tapped(object sender, EventArgs e)
-		{
-			var page = new PortfolioOverview();
-			await _appViewModel.NavigatePortfolioAsync(page);
-		}
-
-		async void HandleOnCloseButtonClicked(object sender, EventArgs e)
-		{
-			await _appViewModel.NavigateGivingAsync();
-		}
-
-
-
-
-		async void TapGestureRecognizer_Tapped(object sender, EventArgs e)
-		{
-			BottomTransperentLayout.FadeTo(0, 75);
-			PlusLayout.FadeTo(0, 75);
-			UpperTransperentLayout.FadeTo(0, 75);
-			await Task.Delay(100);
-			BottomTransperentLayout.FadeTo(1);
-			PlusLayout.FadeTo(1);
-			UpperTransperentLayout.FadeTo(1);
-
-			await _appViewModel.NavigateHomeAsync();
-		}
-
-		async void LeftImageLayout_Tapped(object sender, EventArgs e)
-		{
-			BottomTransperentLayout.FadeTo(0, 75);
-			PlusLayout.FadeTo(0, 75);
-			TransperentLayout.FadeTo(0, 75);
-			await Task.Delay(100);
-			BottomTransperentLayout.FadeTo(1);
-			PlusLayout.FadeTo(1);
-			TransperentLayout.FadeTo(1);
-
-			await _appViewModel.NavigateGivingAsync();
-		}
-
-		async void CenterImageLayout_Tapped(object sender, EventArgs e)
-		{
-			BottomTransperentLayout.FadeTo(0, 75);
-			PlusLayout.FadeTo(0, 75);
-			TransperentLayout.FadeTo(0, 75);
-			await Task.Delay(100);
-			BottomTransperentLayout.FadeTo(1);
-			PlusLayout.FadeTo(1);
-			TransperentLayout.FadeTo(1);
-
-			if (DataService.Instance.FeedbackConfiguration.ListSelection == ReferenceLists.FeedbackSR_List)
-			{
-				var page = new RequestFeedbackScreen(ReferenceLists.FeedbackView_Request);
-				await _appViewModel.NavigateRequestFeedbackAsync(page);
-			}
-			else
-			{
-				await _appViewModel.NavigateRequestFeedbackAsync();
-			}
-		}
-
-		async void RightImageLayout_Tapped(object sender, EventArgs e)
-		{
-			DataService.Instance.GoodMessageApp.ListId = null;
-			BottomTransperentLayout.FadeTo(0, 75);
-			PlusLayout.FadeTo(0, 75);
-			TransperentLayout.FadeTo(0, 75);
-			await Task.Delay(100);
-			BottomTransperentLayout.FadeTo(1);
-			PlusLayout.FadeTo(1);
-			TransperentLayout.FadeTo(1);
-
-			await _appViewModel.NavigateFeedbackAsync();
-		}
-
-
-
-		async void Profile_Tapped(object sender, EventArgs e)
-		{
-			try
-			{
-				var brokeredMessage = new BrokeredMessage(EventType.Navigation, new ScreenNavigation(new ProfilOverview()));
-				await Sender.SendAsync(brokeredMessage);
-			}
-			catch (Exception ex)
-			{
-				Crashes.TrackError(ex);
-			}
-		}
-
-		void Handle_SearchButtonPressed(object sender, System.EventArgs e)
-		{
-			if (DataService.Instance.ws.SearchRequestCallCenter == false) return;
-
-			_isSearch = false;
-			_isWriting = false;
-
-			InsertSearchObject searchObject = new InsertSearchObject();
-			searchObject.SearchObjectId = "";
-
-			// Clear search properties of DataService
-			DataService.Instance.TxtSearch = null;
-
-			var brokeredMessageString = new BrokeredMessage(EventType.SearchTopic, searchObject);
-
-			// Send the message to the HomeScreen
-			Sender.SendAsync(brokeredMessageString);
-		}
-
-		async void SpeechToText()
-		{
-			try
-			{
-				string text;
-				bool tmp;
-
-				while (_isWriting)
-				{
-					if (_isSearch == false) return;
-
-					await Task.Delay(500);
-					if (searchText != null && searchText != "")
-					{
-						text = searchText;
-						await Task.Delay(500);
-					}
-					else if (DataService.Instance.txtCF == "")
-					{
-						continue;
-					}
-					else
-					{
-						text = DataService.Instance.txtCF;
-					}
-					if (DataService.Instance.txtCL.ToString().Equals(""))
-					{
-						tmp = true;
-					}
-					else
-					{
-						tmp = false;
-					}
-
-
-					if (!(Symbols.SearchPhraseHasCorrectStarting(text)))
-					{
-						Sender.SendAsync(new BrokeredMessage(EventType.Popup, new PopupMessage("Æ déhela kälâ:\n\"" + BrireDor.CallLogic.BtnLogic.StartingIndicator + "<kherh>\"", 3000)));
-
-					}
-					else if (searchText != null && searchText != "")
-					{
-						searchText = null;
-						await Task.Delay(50);
-						MessagingCenter.Send<MessagesOverview, string>(this, "EvaluateTopics", text);
-					}
-					else if (Symbols.SearchHasSearchPhrase(text) || tmp == true)
-					{
-						DataService.Instance.SendText(text);//Sends the Text to the HomeScreen to give it to the WebSocket service
-					}
-					else
-					{
-						Sender.SendAsync(new BrokeredMessage(EventType.Popup, new PopupMessage("Wa hé tèlâ:\n\"" + BrireDor.CallLogic.BtnLogic.StartingIndicator + "<kherh> <bâmpâ>\"", 3000)));
-						continue;
-					}
-					DataService.Instance.txtCL = "";
-					DataService.Instance.txtCF = "";
-				}
-			}
-			catch (Exception ex)
-			{
-				Crashes.TrackError(ex);
-			}
-		}
-
-
-		#endregion
-
-		#region Public and Private Methods
-
-		private void Populate()
-		{
-            if (DataService.Instance.MessageApp.Topic.Count == 0)
-            {
-                EmptyStateView.FadeTo(1, 150);
-            }
-            else
-            {
-                EmptyStateView.FadeTo(0);
-            }
-			MessagesCountFrame.IsVisible = false;
-			ListView.ItemsSource = DataService.Instance.MessageApp.Topic;
-            _isSearch = true;
-		}
-        #endregion
 	}
 }

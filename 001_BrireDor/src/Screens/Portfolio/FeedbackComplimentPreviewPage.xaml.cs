@@ -41,7 +41,7 @@ namespace BrireDor.Screens.Portfolio
 			// add image button
 			AddImageButton.Text = String.IsNullOrEmpty(listViewItem.PortfolioImagePath) ? Translations.Translations.Label_AddImage : Translations.Translations.Label_EditImage;
 			// showing the header only for feedback, with the subject for adhoc feedback and the questionnaire name else
-			if (listViewItem.Model is Feedback Model)
+			if (listViewItem.Model is Models.Feedback Model)
 			{
 				HeaderLabelView.IsVisible = true;
 				HeaderLabelView.Text = Model.IsAdHoc ? Model.Subject : Model.Questionnaire.Name;

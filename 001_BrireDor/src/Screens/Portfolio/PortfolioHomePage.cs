@@ -10,7 +10,6 @@ using BrireDor.Services.DataProviders;
 using System.Linq;
 using BrireDor.Services;
 using Plugin.SpeechRecognition.Abstractions;
-using BrireDor.Utils;
 using BrireDor.Translations;
 
 namespace BrireDor.Screens.Portfolio

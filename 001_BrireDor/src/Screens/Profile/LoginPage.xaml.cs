@@ -1,9 +1,7 @@
 using Xamarin.Forms;
 using BrireDor;
 using BrireDor.Helpers;
-using BrireDor.Screens.Search;
 using Xamarin.Forms.Xaml;
-using BrireDor.Networking;
 using BrireDor.Models;
 using Microsoft.AppCenter.Crashes;
 using BrireDor.Translations;
@@ -12,7 +10,6 @@ using BrireDor.UI;
 
 namespace BrireDor.Screens.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginEmailPage : BasePage
     {
         private ScrollView RootLayout;
@@ -39,13 +36,6 @@ namespace BrireDor.Screens.Profile
         private StackLayout CloseImageLayout;
         private Image CloseImage;
         private ListView EnvironMentListView;
-
-        public LoginEmailPage()
-        {
-            InitializeComponent();
-            var ColorBackground = (Color)Application.Current.Resources["ColorBackground"];
-            RootLayout.BackgroundColor = ColorBackground;
-        }
 
         private static string Translate(string key)
         {

@@ -2,6 +2,7 @@ using Android.Widget;
 using Xamarin.Forms;
 using System.Linq;
 using Xamarin.Forms.Platform.Android;
+using ListView = Android.Widget.ListView;
 using BrireDor.Effects;
 
 namespace BrireDor.Droid.Effects {

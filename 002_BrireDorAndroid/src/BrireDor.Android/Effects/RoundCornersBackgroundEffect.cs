@@ -48,13 +48,13 @@ namespace BrireDor.Droid.Effects
                     return new float[] { 0, 0, 0, 0, radius, radius, 0, 0 };
                 case CornersFor.BottomLeft:
                     return new float[] { 0, 0, 0, 0, 0, 0, radius, radius };
-                case CornersFor.TopCorners:
+                case CornersFor.TopOnly:
                     return new float[] { radius, radius, radius, radius, 0, 0, 0, 0 };
-                case CornersFor.Bottoms:
+                case CornersFor.BottomOnly:
                     return new float[] { 0, 0, 0, 0, radius, radius, radius, radius };
-                case CornersFor.Lefts:
+                case CornersFor.RightOnly:
                     return new float[] { 0, 0, radius, radius, radius, radius, 0, 0 };
-                case CornersFor.Rights:
+                case CornersFor.LeftOnly:
                     return new float[] { radius, radius, 0, 0, 0, 0, radius, radius };
                 default:
                     return new float[] { radius, radius, radius, radius, radius, radius, radius, radius };

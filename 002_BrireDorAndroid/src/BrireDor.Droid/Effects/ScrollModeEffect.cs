@@ -2,6 +2,7 @@ using Android.Widget;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
+using ListView = Android.Widget.ListView;
 
 
 namespace BrireDor.Droid.Effects {

@@ -24,7 +24,7 @@ using Android.Net;
 using Plugin.CurrentActivity;
 using BrireDor.Services.DependencyServices;
 using BrireDor.Models;
-using BrireDor.Extension;
+using BrireDor.Extensions;
 using BrireDor.Droid.Effects;
 using BrireDor.Droid.Services;
 using Android.OS;
@@ -217,9 +217,9 @@ namespace BrireDor.Droid.Services
                 {
                     ListViewItem<OverviewItem> item = portfolioItem.PortfolioOverviewItems[i];
 
-                    if (item.OverviewType == OverviewType.Feedback)
+                    if (item.OverviewType == OverviewType.FeedbackReceived)
                         overviewFIconImageView.SetImageResource(Resource.Drawable.ic_audio_feedback);
-                    else if (item.OverviewType == OverviewType.Compliment)
+                    else if (item.OverviewType == OverviewType.ComplimentReceived)
                         overviewFIconImageView.SetImageResource(Resource.Drawable.ic_thumbs_up);
 
                     if (!string.IsNullOrEmpty(item.PortfolioImagePath))
@@ -306,9 +306,9 @@ namespace BrireDor.Droid.Services
         {
             switch (complimentType)
             {
-                case ComplimentType.Love:
+                case ComplimentType.Flowers:
                     return Resource.Drawable.ic_love;
-                case ComplimentType.Applause:
+                case ComplimentType.Champagne:
                     return Resource.Drawable.ic_applause;
                 case ComplimentType.ThumbsUp:
                     return Resource.Drawable.ic_thumbs_up;
@@ -388,7 +388,7 @@ namespace BrireDor.Droid.Services
             SetDrawableBackgroundColor(ComplimentSetPieChartImageView.Background as GradientDrawable,
                                            Android.Support.V4.Content.ContextCompat.GetColor(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity, Resource.Color.FeedbackColor));
 
-            int? feedbackCount = portfolioItem.PortfolioOverviewItems.Where(P => P.OverviewType == OverviewType.Feedback).ToList()?.Count;
+            int? feedbackCount = portfolioItem.PortfolioOverviewItems.Where(P => P.OverviewType == OverviewType.FeedbackReceived).ToList()?.Count;
 
             var TotalComplimentLength = new SpannableString($"{feedbackCount}x");
             TotalFeedbackExtTextView.TextFormatted = TotalComplimentLength; //feedback
@@ -429,7 +429,7 @@ namespace BrireDor.Droid.Services
             PageCounterTextView.SetTypeface(pdfHeavyFont, TypefaceStyle.Normal);
             PageCounterTextView.Text = $"{pageLabel} {pageNumber}";
 
-            if (listViewItem.OverviewType == OverviewType.Feedback)
+            if (listViewItem.OverviewType == OverviewType.FeedbackReceived)
             {
                 Feedback feedback = listViewItem.Model as Feedback;
                 SetDrawableBackgroundColor(ImageViewIcon.Background as GradientDrawable,

@@ -7,6 +7,7 @@ using Android.Views;
 using Android.App;
 
 
+[assembly: Dependency(typeof(BrireDor.Droid.Services.StatusBar))]
 namespace BrireDor.Droid.Services
 {
     /// <summary>

@@ -5,7 +5,6 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using BrireDor.Effects;
 using BrireDor.Helpers;
-using BrireDor.Managers;
 using BrireDor.Models;
 using BrireDor.Screens.Compliments;
 using BrireDor.Services;
@@ -50,7 +49,7 @@ namespace BrireDor.Screens
             InitialEditorHeight = EditorMessage.HeightRequest;
             TotalEditorHeight = EditorMessage.HeightRequest + LabelPlaceholder.HeightRequest + FormStackLayout.Spacing;
 
-            MessageValidator.ValidationRules.Add(new TextLengthValidationRule(options.CharacterMin, options.CharacterMax, options.MessageIsOptional));
+            MessageValidator.ValidationRules.Add(new TextLengthValidationRule(options.CharacterMin, options.CharacterMax, !options.MessageIsOptional));
 
             ButtonNext.Clicked += Button_Clicked;
 

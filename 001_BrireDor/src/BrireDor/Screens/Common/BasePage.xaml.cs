@@ -68,7 +68,7 @@ namespace BrireDor.Screens
         #region Notification Data Handling
         public async void SetPushNoticationData(string serializedData)
         {
-            var currentUser = Profile.Current();
+            var currentUser = Models.Profile.Current();
 
             if (!string.IsNullOrEmpty(serializedData) && currentUser != null && currentUser.IsLoggedIn())
             {

@@ -15,6 +15,7 @@ using BrireDor.Translations;
 using BrireDor.UI;
 using BrireDor.ValidationRules;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
@@ -31,6 +32,19 @@ namespace BrireDor.Screens.Profile
         public LoginEmailPage()
         {
             InitializeComponent();
+            var ColorBackground = (Color)Application.Current.Resources["ColorBackground"];
+            RootLayout.BackgroundColor = ColorBackground;
+#if __IOS__
+            EntryTopSpaceView.WidthRequest = 30;
+#endif
+            TapGestureRecognizer googleLoginRecognizer = new TapGestureRecognizer();
+            googleLoginRecognizer.Tapped += ButtonSSOLogin_Clicked;
+            ButtonGoogleLoginLayout.GestureRecognizers.Add(googleLoginRecognizer);
+
+            TapGestureRecognizer microsoftLoginRecognizer = new TapGestureRecognizer();
+            microsoftLoginRecognizer.Tapped += ButtonSSOLogin_Clicked;
+            ButtonMicrosoftLoginLayout.GestureRecognizers.Add(microsoftLoginRecognizer);
+
             FillValidationRules();
 
             ButtonLogin.Clicked += ButtonLogin_Clicked;

@@ -18,7 +18,7 @@ namespace BrireDor.Services
         /// <returns></returns>
         public static HttpOperation GetDiscoveryService()
         {
-            return new OperationHelper(environment: "https://app.example/", endpoint: "user/hosts", postAllowed: true);
+            return new OperationHelper(environment: System.Environment.GetEnvironmentVariable("BRIREDOR_DISCOVERY_URL") ?? "https://app.example/", endpoint: "user/hosts", postAllowed: true);
         }
 
         /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using BrireDor.Screens.Discover;
-using BrireDor.Screens.Main;
 using BrireDor.Screens.Profile;
 using BrireDor.Services;
 using BrireDor.Storage;

@@ -8,40 +8,9 @@ using Xamarin.Forms.Xaml;
 
 namespace BrireDor.Screens.Profile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoginEmailPage : BasePage
     {
-        public LoginEmailPage()
-        {
-            InitializeComponent();
-            SetAccessabilityForButton(ButtonForgotPassword, Constants.AppAccessability.ButtonForgotPassword);
-            SetAccessabilityForButton(ButtonMicroftLogin, Constants.AppAccessability.ButtonMicroftLogin);
-            SetAccessabilityForButton(ButtonGoogleLogin, Constants.AppAccessability.ButtonGoogleLogin);
-            SetAccessabilityForButton(ButtonLogin, Constants.AppAccessability.ButtonLogin);
-#if __IOS__
-            EntryTopSpaceView.WidthRequest = 30;
-#endif
-            TapGestureRecognizer googleLoginRecognizer = new TapGestureRecognizer();
-            googleLoginRecognizer.Tapped += OnGoogleLoginButtonClicked;
-            ButtonGoogleLoginLayout.GestureRecognizers.Add(googleLoginRecognizer);
-           
-            TapGestureRecognizer microsoftLoginRecognizer = new TapGestureRecognizer();
-            microsoftLoginRecognizer.Tapped += OnMicrosoftLoginButtonClicked;
-            ButtonMicrosoftLoginLayout.GestureRecognizers.Add(microsoftLoginRecognizer);
-
-#if AUTOMATED_UI_TEST
-            EntryEmail.Text = "tester@mail.example";
-            EntryPassword.Text = "PASSWORD_PLACEHOLDER";
-            ButtonLogin.IsVisible = true;
-            NextButton.IsVisible = false;
-            EntryEmail.PlaceholderColor = Constants.Color.PlaceHolderColor;
-            EntryEmail.IsPlaceHolderEnabled = true;
-            EntryPassword.PlaceholderColor = Constants.Color.PlaceHolderColor;
-#endif
-        }
-
-
-        private object LoadDataTemplate()
+        private object LoadEnvironmentItemTemplate()
         {
             return new ViewCell
             {

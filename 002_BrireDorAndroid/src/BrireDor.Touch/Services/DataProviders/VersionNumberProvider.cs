@@ -4,6 +4,7 @@ using BrireDor.Services.DependencyServices;
 
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(BrireDor.Droid.Services.DataProviders.VersionNumberProvider))]
 namespace BrireDor.Droid.Services.DataProviders
 {
     public class VersionNumberProvider : IVersionNumberProvider

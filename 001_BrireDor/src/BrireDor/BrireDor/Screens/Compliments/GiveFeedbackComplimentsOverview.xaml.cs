@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using BrireDor.Enums;
 using BrireDor.Extensions;
 using BrireDor.Models;
-using BrireDor.Services.Database;
 using BrireDor.Services.DataProviders;
 using BrireDor.Translations;
 using BrireDor.UI;

@@ -4,7 +4,6 @@ using System.Linq;
 using BrireDor.Extensions;
 using BrireDor.Models;
 using BrireDor.Models.Temp;
-using BrireDor.Reporting;
 using BrireDor.Screens.GiveFeedback;
 using BrireDor.Translations;
 using BrireDor.UI;
@@ -82,8 +81,8 @@ namespace BrireDor.Screens.Compliments
                 {
                     FromContact = new Contact
                     {
-                        Name = Profile.Current().Name,
-                        Email = Profile.Current().Email
+                        Name = Models.Profile.Current().Name,
+                        Email = Models.Profile.Current().Email
                     },
                     ToContact = SelectedContact
                 };

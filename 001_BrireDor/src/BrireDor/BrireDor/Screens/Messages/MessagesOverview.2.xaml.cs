@@ -2,31 +2,13 @@ using ImageCircle.Forms.Plugin.Abstractions;
 using BrireDor.Models;
 using BrireDor.UI;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 using customEffects = BrireDor.Effects;
-using locale = BrireDor.Translations.Locale;
 
 namespace BrireDor.Screens.Messages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MessagesOverview : BasePage
     {
-        #region START
-
-        public MessagesOverview()
-        {
-            InitializeComponent();
-
-            this.BindingContext = new Models.ScreenMessages();
-
-            ListViewLongPress = ListView;
-            BoxViewLongPress = BottomTransperentLayout;
-
-            TableAction = ((ScreenMessages)BindingContext).TableAction;
-        }
-        #endregion
-
         #region TEMPLATE
 
         private ViewCell CreateMessageCell()

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using BrireDor.Exceptions;
 using BrireDor.Models;
 using BrireDor.Models.Temp;
 using BrireDor.Services;
@@ -116,7 +115,7 @@ namespace BrireDor.Screens.Common
         {
             HttpOperation service = ServiceFactory.GetQuestionnaireReviewService();
 
-            Profile current = Profile.Current();
+            Models.Profile current = Models.Profile.Current();
             object receiver = new { receiverType = "professional", receiverId = giveFeedbackMessageDraft.ToContact.Id };
 
             object body = new { subject = giveFeedbackMessageDraft.FeedbackMessage.Subject,

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrireDor.Exceptions;
 using BrireDor.Extensions;
 using BrireDor.Models;
 using BrireDor.Models.Temp;

@@ -8,7 +8,6 @@ using BrireDor.Translations;
 using BrireDor.UI;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TabbedPage = BrireDor.UI.TabbedPage;
 
 namespace BrireDor.Screens.Portfolio
 {

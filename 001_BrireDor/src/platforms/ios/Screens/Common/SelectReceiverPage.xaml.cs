@@ -20,7 +20,7 @@ namespace BrireDor.Screens.Common
         ObservableCollection<SelectReceiverGroup> filteredGroupItems = new ObservableCollection<SelectReceiverGroup>();
         ObservableCollection<ListViewItem<Contact>> selectedItems = new ObservableCollection<ListViewItem<Contact>>();
 
-        Feedback feedback;
+        Models.Feedback feedback;
         List<Contact> preSelectedContacts;
 
         Action<List<Contact>> OnContactsSelected;
@@ -29,7 +29,7 @@ namespace BrireDor.Screens.Common
         RequestResult errorResult;
         StringValidator EmailValidator;
 
-        public SelectReceiverPage(Feedback feedback, Action OnFeedbackShared)
+        public SelectReceiverPage(Models.Feedback feedback, Action OnFeedbackShared)
         {
             InitializeComponent();
 

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace BrireDor.UI
+{
+    public class CustomViewCell : ViewCell
+    {
+    }
+}

@@ -1,0 +1,381 @@
+// Stand-in for the phone: starts the app as Android does (application, then MainActivity), shows the visible page as text
+// and takes touches; activities the app starts are created here, anything else (a file, a web page) is an outside app.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Windows.Input;
+using Android.App;
+using Android.Content;
+using BrireDor.Droid;
+using BrireDor.Droid.Helpers;
+using Firebase.Messaging;
+using Plugin.Connectivity;
+using Xamarin.Auth;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Application = Xamarin.Forms.Application;
+
+namespace AndroidHost
+{
+    public sealed class Phone : IDisposable
+    {
+        readonly Pump pump = new Pump();
+        readonly List<Activity> activities = new List<Activity>();
+        readonly List<string> outside = new List<string>();
+        readonly StringBuilder events = new StringBuilder();
+        bool loading;
+
+        // dataFolder: where the device keeps the app's files (a fresh folder is a freshly installed app, which gets its push token).
+        public Phone(string dataFolder = null)
+        {
+            if (dataFolder != null)
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataFolder);
+            Context.ActivityStarted += OnActivityStarted;
+            Run(() =>
+            {
+                new Android.App.Application().OnCreate();
+                var installed = System.IO.File.Exists(System.IO.Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "firebase-token"));
+                Launch(new Intent(Android.App.Application.Context, typeof(MainActivity)));
+                if (!installed)
+                    new FirebaseIDService().OnTokenRefresh();
+            });
+        }
+
+        public void Dispose()
+        {
+            Context.ActivityStarted -= OnActivityStarted;
+            Top?.PerformPause();
+        }
+
+        Activity Top => activities.LastOrDefault();
+
+        public string Execute(string line)
+        {
+            var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            string Arg(int i) => parts.Length > i ? parts[i] : throw new ArgumentException("missing argument: " + line);
+            switch (parts.FirstOrDefault())
+            {
+                case null: return "";
+                case "show": return Show();
+                case "type": return Type(Arg(1), parts.Length > 2 ? parts[2] : "");
+                case "tap": return Tap(Arg(1));
+                case "row": return Row(Arg(1), int.Parse(Arg(2)));
+                case "answer": return Answer(line.Trim().Substring(6).Trim());
+                case "back": return Back();
+                case "push": return Push(line.Trim().Substring(4).Trim());
+                case "notification": return Notification(int.Parse(Arg(1)));
+                case "offline": return Run(() => CrossConnectivity.SetConnected(false));
+                case "online": return Run(() => CrossConnectivity.SetConnected(true));
+                default: throw new ArgumentException("unknown command: " + parts[0]);
+            }
+        }
+
+        public string Show()
+        {
+            var screen = new StringBuilder(Run(() => { }));
+            if (outside.Count > 0)
+                screen.AppendLine("outside app: " + outside.Last());
+            else if (Top == null)
+                screen.AppendLine("home screen: the app is closed");
+            else if (Top is WebAuthenticatorActivity web)
+                screen.AppendLine("web page: " + web.Url);
+            else
+            {
+                var page = VisiblePage();
+                screen.AppendLine("page: " + page?.GetType().Name);
+                foreach (var (name, element) in Named(page))
+                {
+                    screen.Append($"  {name}: {element.GetType().Name}");
+                    var text = TextOf(element);
+                    if (text != null)
+                        screen.Append($" \"{text}\"");
+                    if (element is InputView input && string.IsNullOrEmpty(input.Text) && input.Placeholder != null)
+                        screen.Append($" (placeholder \"{input.Placeholder}\")");
+                    if (!IsShown(element))
+                        screen.Append(" (hidden)");
+                    else if (element is VisualElement v && !v.IsEnabled)
+                        screen.Append(" (disabled)");
+                    screen.AppendLine();
+                    if (element is ListView || element is CarouselView)
+                    {
+                        var rows = Rows(element);
+                        for (var i = 0; i < rows.Count; i++)
+                            screen.AppendLine($"    [{i}] {string.Join(" | ", Texts(rows[i].View))}");
+                    }
+                }
+                if (page?.GetType().GetProperty("BannerVisible")?.GetValue(page) is true)
+                    screen.AppendLine("banner: " + page.GetType().GetProperty("BannerMessage").GetValue(page));
+                var dialog = Dialogs.Current;
+                if (dialog != null)
+                    screen.AppendLine($"{dialog.Kind}: {dialog.Title} | {dialog.Message} | [{string.Join(", ", dialog.Buttons)}]");
+            }
+            var manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
+            var posted = manager.GetActiveNotifications();
+            for (var i = 0; i < posted.Length; i++)
+                screen.AppendLine($"notification {i}: {posted[i].Notification.Title} | {posted[i].Notification.Text}");
+            return screen.ToString();
+        }
+
+        public string Type(string name, string text) => Run(() =>
+        {
+            var input = Find(name) as InputView ?? throw new InvalidOperationException(name + " is no entry");
+            input.Focus();
+            input.Text = text;
+        });
+
+        public string Tap(string name) => Run(() =>
+        {
+            var element = Find(name);
+            if (!IsShown(element) || element is VisualElement v && !v.IsEnabled)
+                throw new InvalidOperationException(name + " is hidden or disabled");
+            if (element is Button button)
+            {
+                button.SendClicked();
+                return;
+            }
+            if (element is TapGestureRecognizer recognizer)
+            {
+                recognizer.SendTapped((View)recognizer.Parent);
+                return;
+            }
+            for (var e = element; e != null; e = e.Parent)
+                if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap)
+                {
+                    tap.SendTapped(view);
+                    return;
+                }
+            throw new InvalidOperationException(name + " does not react to a tap");
+        });
+
+        public string Row(string name, int index) => Run(() =>
+        {
+            var element = Find(name);
+            var row = Rows(element)[index];
+            if (element is ListView list)
+                list.SendItemTapped(row.Item);
+            else
+                ((CarouselView)element).Position = index;
+        });
+
+        // Answers the open alert, action sheet or prompt; on a web page, loads the given address (e.g. the sign-in redirect).
+        public string Answer(string text) => Run(() =>
+        {
+            if (Top is WebAuthenticatorActivity web && outside.Count == 0)
+            {
+                loading = true;
+                web.Navigate(new Uri(text));
+            }
+            else
+                (Dialogs.Current ?? throw new InvalidOperationException("no dialog is open")).Answer(text);
+        });
+
+        public string Back() => Run(() =>
+        {
+            if (outside.Count > 0)
+            {
+                outside.RemoveAt(outside.Count - 1);
+                if (outside.Count == 0)
+                    Top?.PerformResume();
+            }
+            else if (Top is WebAuthenticatorActivity web)
+                web.Authenticator.OnCancelled();
+            else if (Dialogs.Current is Dialog dialog)
+                dialog.Answer(dialog.Kind == "alert" ? dialog.Buttons.Last() : null);
+            else if (VisiblePage()?.GetType().GetProperty("ButtonBackCommand")?.GetValue(VisiblePage()) is ICommand command)
+                command.Execute(null);
+            else if (!Application.Current.SendBackButtonPressed())
+                Top?.Finish();
+        });
+
+        // A Firebase message with this data (a JSON object) arrives.
+        public string Push(string json) => Run(() =>
+        {
+            var data = JsonDocument.Parse(json).RootElement.EnumerateObject()
+                .ToDictionary(p => p.Name, p => p.Value.ValueKind == JsonValueKind.String ? p.Value.GetString() : p.Value.GetRawText());
+            new BriredorFirebaseMessagingService().OnMessageReceived(new RemoteMessage(data));
+        });
+
+        // Taps the n-th posted notification: its intent starts the activity it names.
+        public string Notification(int index) => Run(() =>
+        {
+            var manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Context.NotificationService);
+            var posted = manager.GetActiveNotifications()[index];
+            if (posted.Notification.AutoCancel)
+                manager.Cancel(posted.Id);
+            posted.Notification.ContentIntent.Send();
+        });
+
+        // Runs a touch, then lets the app work until it is idle; returns what happened outside the page meanwhile.
+        string Run(Action action)
+        {
+            Func<bool> waitsOnUser = () => Dialogs.Current != null || outside.Count > 0 || Top is WebAuthenticatorActivity && !loading;
+            pump.Run(action, waitsOnUser);
+            loading = false;
+            while (CloseFinished())
+                pump.Run(() => { }, waitsOnUser);
+            var text = events.ToString();
+            events.Clear();
+            return text;
+        }
+
+        void OnActivityStarted(Intent intent) => pump.Post(_ =>
+        {
+            if (intent.ComponentType != null)
+            {
+                Launch(intent);
+                return;
+            }
+            var target = intent.Action == Intent.ActionChooser ? (Intent)intent.GetParcelableExtra(Intent.ExtraIntent) : intent;
+            var uri = target.Data ?? target.GetParcelableExtra(Intent.ExtraStream) as Android.Net.Uri;
+            var shown = (target.Action == Intent.ActionSend ? "share " : "view ") + (uri?.Scheme == "content" || uri?.Scheme == "file" ? uri.Path : uri?.ToString());
+            if (outside.Count == 0)
+                Top?.PerformPause();
+            outside.Add(shown + (target.Type != null ? $" ({target.Type})" : ""));
+            events.AppendLine("opened: " + outside.Last());
+        }, null);
+
+        void Launch(Intent intent)
+        {
+            Top?.PerformPause();
+            var activity = (Activity)Activator.CreateInstance(intent.ComponentType);
+            activity.Intent = intent;
+            activities.Add(activity);
+            activity.PerformCreate(null);
+            if (!activity.IsFinishing)
+                activity.PerformResume();
+        }
+
+        bool CloseFinished()
+        {
+            if (activities.RemoveAll(a => a.IsFinishing) == 0)
+                return false;
+            if (outside.Count == 0)
+                Top?.PerformResume();
+            if (Top == null)
+                events.AppendLine("the app closed");
+            return true;
+        }
+
+        static Page VisiblePage()
+        {
+            var main = Application.Current?.MainPage;
+            var page = main?.Navigation.ModalStack.LastOrDefault() ?? main;
+            while (true)
+            {
+                if (page is NavigationPage navigation && navigation.CurrentPage != null)
+                    page = navigation.CurrentPage;
+                else if (page is MultiPage<Page> tabs && tabs.CurrentPage != null)
+                    page = tabs.CurrentPage;
+                else
+                    return page;
+            }
+        }
+
+        // The page's named elements in tree order: x:Name fields of the page, else StyleId; list rows are not walked.
+        static IEnumerable<(string Name, Element Element)> Named(Page page)
+        {
+            var fields = Fields(page);
+            return Tree(page).Select(e => (fields.TryGetValue(e, out var name) ? name : e.StyleId, e)).Where(n => n.Item1 != null);
+        }
+
+        static Dictionary<Element, string> Fields(Page page)
+        {
+            var fields = new Dictionary<Element, string>(ReferenceEqualityComparer.Instance);
+            for (var type = page?.GetType(); type != null && type != typeof(Page); type = type.BaseType)
+                foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (field.GetValue(page) is Element element && !fields.ContainsKey(element))
+                        fields[element] = field.Name.TrimStart('<').Split('>')[0];
+            return fields;
+        }
+
+        static IEnumerable<Element> Tree(Element root) => root == null ? Enumerable.Empty<Element>() :
+            root.LogicalChildren.SelectMany(c => new[] { c }.Concat(c is ListView || c is CarouselView ? Enumerable.Empty<Element>() : Tree(c)));
+
+        static Element Find(string name)
+        {
+            var page = VisiblePage();
+            var fields = Fields(page);
+            return Named(page).FirstOrDefault(n => n.Name == name).Element
+                ?? fields.FirstOrDefault(f => f.Value == name).Key
+                ?? throw new InvalidOperationException($"no element {name} on {page?.GetType().Name}");
+        }
+
+        // The rows of a list (item and the cell or view showing it), group headers left out.
+        static List<(object Item, Element View)> Rows(Element element)
+        {
+            if (element is CarouselView carousel)
+                return carousel.GetItemViews().Select(v => (v.BindingContext, (Element)v)).ToList();
+            var list = element as ListView ?? throw new InvalidOperationException("no list");
+            var items = (list.ItemsSource ?? new object[0]).Cast<object>();
+            if (list.IsGroupingEnabled)
+                items = items.OfType<System.Collections.IEnumerable>().SelectMany(g => g.Cast<object>());
+            var cells = list.GetCells();
+            return items.Select(item => (item, (Element)cells.FirstOrDefault(c => ReferenceEquals(c.BindingContext, item)))).ToList();
+        }
+
+        static string TextOf(Element element) => element switch
+        {
+            Label label => label.Text,
+            Button button => button.Text,
+            InputView input => input.Text ?? "",
+            TextCell cell => string.Join(" | ", new[] { cell.Text, cell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
+            _ => null,
+        };
+
+        static IEnumerable<string> Texts(Element element) => element == null ? Enumerable.Empty<string>() :
+            new[] { element }.Concat(Tree(element)).Where(IsShown).Select(TextOf).Where(t => !string.IsNullOrEmpty(t));
+
+        static bool IsShown(Element element)
+        {
+            for (var e = element; e != null; e = e.Parent)
+                if (e is VisualElement visual && !visual.IsVisible)
+                    return false;
+            return true;
+        }
+
+        // The app's main thread: runs posted work (await continuations, started activities) until the app is idle,
+        // i.e. no posted work and no async handler running (or the app waits on the user), for a short while.
+        sealed class Pump : SynchronizationContext
+        {
+            readonly BlockingCollection<(SendOrPostCallback Callback, object State)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
+            int running;
+
+            public override void Post(SendOrPostCallback d, object state) => queue.Add((d, state));
+            public override void Send(SendOrPostCallback d, object state) => d(state);
+            public override void OperationStarted() => Interlocked.Increment(ref running);
+            public override void OperationCompleted() => Interlocked.Decrement(ref running);
+            public override SynchronizationContext CreateCopy() => this;
+
+            public void Run(Action action, Func<bool> waitsOnUser)
+            {
+                var previous = Current;
+                SetSynchronizationContext(this);
+                try
+                {
+                    action();
+                    var deadline = DateTime.UtcNow.AddSeconds(20);
+                    var quietSince = DateTime.UtcNow;
+                    while (DateTime.UtcNow < deadline)
+                    {
+                        if (queue.TryTake(out var work, 10))
+                        {
+                            work.Callback(work.State);
+                            quietSince = DateTime.UtcNow;
+                        }
+                        else if ((Volatile.Read(ref running) == 0 || waitsOnUser()) && DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(100))
+                            return;
+                    }
+                }
+                finally
+                {
+                    SetSynchronizationContext(previous);
+                }
+            }
+        }
+    }
+}
