@@ -167,7 +167,8 @@ namespace AndroidHost
         {
             if (Top is WebAuthenticatorActivity web && outside.Count == 0)
             {
-                loading = true;
+                loading = text.StartsWith(web.Authenticator.RedirectUrl.AbsoluteUri.TrimEnd('/'), StringComparison.OrdinalIgnoreCase);
+                web.Authenticator.Error += (sender, e) => loading = false;
                 web.Navigate(new Uri(text));
             }
             else
@@ -214,10 +215,11 @@ namespace AndroidHost
         string Run(Action action)
         {
             Func<bool> waitsOnUser = () => Dialogs.Current != null || outside.Count > 0 || Top is WebAuthenticatorActivity && !loading;
-            pump.Run(action, waitsOnUser);
+            Func<bool> signingIn = () => loading && Top is WebAuthenticatorActivity web && !web.IsFinishing;
+            pump.Run(action, waitsOnUser, signingIn);
             loading = false;
             while (CloseFinished())
-                pump.Run(() => { }, waitsOnUser);
+                pump.Run(() => { }, waitsOnUser, signingIn);
             var text = events.ToString();
             events.Clear();
             return text;
@@ -339,7 +341,7 @@ namespace AndroidHost
         }
 
         // The app's main thread: runs posted work (await continuations, started activities) until the app is idle,
-        // i.e. no posted work and no async handler running (or the app waits on the user), for a short while.
+        // i.e. no posted work, nothing busy and no async handler running (or the app waits on the user), for a short while.
         sealed class Pump : SynchronizationContext
         {
             readonly BlockingCollection<(SendOrPostCallback Callback, object State)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
@@ -351,7 +353,7 @@ namespace AndroidHost
             public override void OperationCompleted() => Interlocked.Decrement(ref running);
             public override SynchronizationContext CreateCopy() => this;
 
-            public void Run(Action action, Func<bool> waitsOnUser)
+            public void Run(Action action, Func<bool> waitsOnUser, Func<bool> busy)
             {
                 var previous = Current;
                 SetSynchronizationContext(this);
@@ -367,7 +369,7 @@ namespace AndroidHost
                             work.Callback(work.State);
                             quietSince = DateTime.UtcNow;
                         }
-                        else if ((Volatile.Read(ref running) == 0 || waitsOnUser()) && DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(100))
+                        else if ((Volatile.Read(ref running) == 0 || waitsOnUser()) && !busy() && DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(100))
                             return;
                     }
                 }

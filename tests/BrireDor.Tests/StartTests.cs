@@ -9,13 +9,21 @@ namespace BrireDor.Tests
         [Fact]
         public void StartWithoutStoredProfileShowsLoginPage()
         {
-            using var phone = new Phone(Directory.CreateTempSubdirectory("briredor-device").FullName);
+            var device = Directory.CreateTempSubdirectory("briredor-device").FullName;
+            try
+            {
+                using var phone = new Phone(device);
 
-            var screen = phone.Show();
+                var screen = phone.Show();
 
-            Assert.Contains("page: LoginEmailPage", screen);
-            Assert.Contains("  EntryEmail: CustomEntry", screen);
-            Assert.Contains("  NextButton: ", screen);
+                Assert.Contains("page: LoginEmailPage", screen);
+                Assert.Contains("  EntryEmail: CustomEntry", screen);
+                Assert.Contains("  NextButton: ", screen);
+            }
+            finally
+            {
+                Directory.Delete(device, true);
+            }
         }
     }
 }

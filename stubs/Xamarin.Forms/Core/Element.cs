@@ -78,8 +78,9 @@ namespace Xamarin.Forms
         protected override void OnPropertyChanged(string propertyName = null)
         {
             base.OnPropertyChanged(propertyName);
-            foreach (var effect in Effects.ToList())
-                effect?.SendOnElementPropertyChanged(new PropertyChangedEventArgs(propertyName));
+            if (Effects.Count == 0) return;
+            foreach (var effect in Effects.Where(e => e != null && e.IsAttached).ToList())
+                effect.SendOnElementPropertyChanged(new PropertyChangedEventArgs(propertyName));
         }
 
         // Looks a resource up from this element through its parents to Application.Current.Resources.
@@ -251,7 +252,7 @@ namespace Xamarin.Forms
             gestures.CollectionChanged += (s, e) =>
             {
                 if (e.NewItems != null)
-                    foreach (var g in e.NewItems.OfType<Element>()) { g.Parent = this; SetInheritedBindingContext(g, BindingContext); }
+                    foreach (var g in e.NewItems.OfType<Element>()) g.Parent = this;
                 if (e.OldItems != null)
                     foreach (var g in e.OldItems.OfType<Element>()) g.Parent = null;
             };

@@ -32,12 +32,7 @@ namespace Xamarin.Forms
 
     public abstract partial class DataTemplateSelector : DataTemplate
     {
-        public DataTemplate SelectTemplate(object item, BindableObject container)
-        {
-            var t = OnSelectTemplate(item, container);
-            if (t is DataTemplateSelector) throw new NotSupportedException("DataTemplateSelector.OnSelectTemplate must not return another DataTemplateSelector");
-            return t;
-        }
+        public DataTemplate SelectTemplate(object item, BindableObject container) => OnSelectTemplate(item, container);
 
         protected abstract DataTemplate OnSelectTemplate(object item, BindableObject container);
     }
@@ -56,7 +51,7 @@ namespace Xamarin.Forms
             actions.CollectionChanged += (s, e) =>
             {
                 if (e.NewItems != null)
-                    foreach (MenuItem m in e.NewItems) { m.Parent = this; SetInheritedBindingContext(m, BindingContext); }
+                    foreach (MenuItem m in e.NewItems) m.Parent = this;
             };
             ContextActions = actions;
         }

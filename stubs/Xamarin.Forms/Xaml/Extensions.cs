@@ -41,10 +41,7 @@ namespace Xamarin.Forms.Xaml
         internal static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2009/xaml";
         const string FormsNs = "http://xamarin.com/schemas/2014/forms";
         const BindingFlags Members = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly;
-        static readonly Dictionary<string, Type> XTypes = new Dictionary<string, Type>
-        {
-            ["Double"] = typeof(double), ["Int32"] = typeof(int), ["Boolean"] = typeof(bool), ["String"] = typeof(string), ["Object"] = typeof(object)
-        };
+        static readonly Dictionary<string, Type> XTypes = new Dictionary<string, Type> { ["Double"] = typeof(double) };
         static readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
 
         readonly object root;
@@ -60,9 +57,7 @@ namespace Xamarin.Forms.Xaml
         {
             if (e.Name.NamespaceName == FormsNs && e.Name.LocalName == "OnPlatform")
             {
-                var valueType = ResolveTypeName((string)e.Attribute(X + "TypeArguments"), e);
-                var android = e.Attribute("Android");
-                return android != null ? Convert(Value(android.Value, e, parents), valueType, e) : valueType.IsValueType ? Activator.CreateInstance(valueType) : null;
+                return Convert(Value((string)e.Attribute("Android"), e, parents), ResolveTypeName((string)e.Attribute(X + "TypeArguments"), e), e);
             }
             var type = ResolveType(e.Name, e) ?? throw new InvalidOperationException("Unknown XAML type " + e.Name);
             if (type == typeof(DataTemplate) || type == typeof(ControlTemplate))
@@ -103,14 +98,14 @@ namespace Xamarin.Forms.Xaml
                 var dot = child.Name.LocalName.IndexOf('.');
                 if (dot > 0)
                     foreach (var value in child.Elements().Select(c => Create(c, parents, scope)).ToList())
-                        SetProperty(obj, child.Name.LocalName.Substring(dot + 1), value, e);
+                        SetProperty(obj, child.Name.LocalName.Substring(dot + 1), value);
                 else
-                    AddContent(obj, Create(child, parents, scope), (string)child.Attribute(X + "Key"), e);
+                    AddContent(obj, Create(child, parents, scope), (string)child.Attribute(X + "Key"));
             }
             parents.RemoveAt(parents.Count - 1);
         }
 
-        void AddContent(object obj, object value, string key, XElement e)
+        static void AddContent(object obj, object value, string key)
         {
             if (obj is ResourceDictionary dictionary)
             {
@@ -121,14 +116,14 @@ namespace Xamarin.Forms.Xaml
                 return;
             }
             var content = obj.GetType().GetCustomAttribute<ContentPropertyAttribute>(true) ?? throw new InvalidOperationException(obj.GetType() + " has no content property");
-            SetProperty(obj, content.Name, value, e);
+            SetProperty(obj, content.Name, value);
         }
 
-        void SetProperty(object obj, string name, object value, XElement e)
+        static void SetProperty(object obj, string name, object value)
         {
             var property = FindProperty(obj.GetType(), name) ?? throw new InvalidOperationException(obj.GetType() + " has no property " + name);
-            if (property.CanWrite && (value is string || property.PropertyType.IsInstanceOfType(value)))
-                property.SetValue(obj, Convert(value, property.PropertyType, e));
+            if (property.CanWrite && property.PropertyType.IsInstanceOfType(value))
+                property.SetValue(obj, value);
             else
                 Add(property.GetValue(obj), value);
         }
@@ -147,7 +142,8 @@ namespace Xamarin.Forms.Xaml
             var dot = name.IndexOf('.');
             if (dot > 0)
             {
-                var owner = ResolveType((a.Name.Namespace == XNamespace.None ? e.GetDefaultNamespace() : a.Name.Namespace) + name.Substring(0, dot), e);
+                var owner = ResolveType((a.Name.Namespace == XNamespace.None ? e.GetDefaultNamespace() : a.Name.Namespace) + name.Substring(0, dot), e)
+                    ?? throw new InvalidOperationException("Unknown XAML type " + name.Substring(0, dot));
                 SetBindable((BindableObject)obj, FindBindable(owner, name.Substring(dot + 1)), Value(a.Value, e, parents), e);
                 return;
             }
@@ -224,7 +220,7 @@ namespace Xamarin.Forms.Xaml
                     int eq = part.IndexOf('='), brace = part.IndexOf('{');
                     var key = eq > 0 && (brace < 0 || eq < brace) ? part.Substring(0, eq).Trim() : null;
                     var raw = key == null ? part : part.Substring(eq + 1).Trim();
-                    args.Add(new KeyValuePair<string, object>(key, raw.StartsWith("{") ? Markup(raw, e, parents) : raw.Trim('\'')));
+                    args.Add(new KeyValuePair<string, object>(key, raw.StartsWith("{") ? Markup(raw, e, parents) : raw));
                 }
                 else if (rest[i] == '{')
                     depth++;

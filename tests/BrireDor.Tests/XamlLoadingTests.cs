@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using BrireDor.Helpers;
+using BrireDor.Models;
+using BrireDor.Models.Temp;
+using BrireDor.Screens.GiveFeedback;
+using BrireDor.Screens.Portfolio;
+using BrireDor.Translations;
+using BrireDor.UI;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+using Xunit;
+
+namespace BrireDor.Tests
+{
+    public class XamlLoadingTests
+    {
+        public XamlLoadingTests()
+        {
+            new Application().LoadFromXaml(typeof(App));
+        }
+
+        static IEnumerable<Element> Tree(Element element) => element.LogicalChildren.SelectMany(c => new[] { c }.Concat(Tree(c)));
+
+        static PortfolioItem Portfolio(int id, int images) => new PortfolioItem
+        {
+            ID = id,
+            Title = "Portfolio " + id,
+            PortfolioOverviewItems = new ObservableCollection<ListViewItem<OverviewItem>>(
+                Enumerable.Range(0, images).Select(i => new ListViewItem<OverviewItem> { PortfolioImagePath = $"image{i}.jpg" })),
+        };
+
+        [Fact]
+        public void NamedFieldsAreTheLoadedElements()
+        {
+            var tabbar = new Tabbar { ActiveTab = "FeedbackOverview" };
+
+            Assert.Equal(Color.FromHex("#2E6BE6"), tabbar.FindByName<Label>("FeedBackTabLabel").TextColor);
+            Assert.Equal("TabbarIcon_overview_active", ((FileImageSource)tabbar.FindByName<Image>("FeedBackTabImage").Source).File);
+            Assert.Equal(4, tabbar.ColumnDefinitions.Count);
+        }
+
+        [Fact]
+        public void StaticResourceStyleFromAppIsApplied()
+        {
+            var page = new PortfolioHomePage(new List<PortfolioItem>());
+
+            var back = page.FindByName<Button>("BackButton");
+            Assert.Equal("Arrow_back", back.Image.File);
+            Assert.Equal(30, back.WidthRequest);
+        }
+
+        [Fact]
+        public void ItemTemplateBuildsARowPerItemThroughTheConverters()
+        {
+            var page = new PortfolioHomePage(new List<PortfolioItem> { Portfolio(1, 5), Portfolio(2, 1) });
+
+            var cells = page.FindByName<ListView>("PortfolioListView").GetCells();
+
+            Assert.Equal(2, cells.Count);
+            Assert.Equal("Portfolio 2", cells[1].FindByName<Label>("TitleName").Text);
+            Assert.Contains(Tree(cells[0]).OfType<Label>(), l => l.Text == "+2");
+            Assert.DoesNotContain(Tree(cells[1]).OfType<Label>(), l => l.Text?.StartsWith("+") == true);
+            Assert.Contains(Tree(cells[0]).OfType<Image>(), i => (i.Source as FileImageSource)?.File == "image1.jpg" && (int)i.GetValue(Grid.ColumnSpanProperty) == 4);
+        }
+
+        [Fact]
+        public void HandlerInTemplateIsWiredToThePage()
+        {
+            var page = new PortfolioHomePage(new List<PortfolioItem> { Portfolio(7, 0) });
+            var cell = page.FindByName<ListView>("PortfolioListView").GetCells().Single();
+            var dots = Tree(cell).OfType<Grid>().Single(g => g.GestureRecognizers.Count > 0);
+
+            ((TapGestureRecognizer)dots.GestureRecognizers[0]).SendTapped(dots);
+
+            var sheet = Dialogs.Current;
+            Assert.Equal("actionsheet", sheet.Kind);
+            Assert.Contains(new TranslateExtension { Text = "Label_ViewPortfolioPdf" }.ProvideValue(null), sheet.Buttons);
+            sheet.Answer(sheet.Buttons.Last());
+        }
+
+        [Fact]
+        public void PageEventAttributeCallsTheCodeBehind()
+        {
+            var page = new FeedbackAboutPage(new GiveFeedbackMessage());
+            var next = page.FindByName<Button>("NextButton");
+            Assert.Equal("Disabled", next.GetTag());
+
+            Tree(page).OfType<Entry>().Single().Text = "Teamwork";
+
+            Assert.Equal("Enabled", next.GetTag());
+            Assert.Equal(Color.FromHex("#2E6BE6"), next.BackgroundColor);
+        }
+    }
+}
