@@ -1,34 +1,14 @@
 namespace BrireDor.Services.DataProviders
 {
-    using System;
     using System.Collections.Generic;
     using System.Threading.Tasks;
     using Models;
-    using Storage;
 
     public class ContactDataProvider : DataProvider<Contact>
     {
-        public async override Task<List<Contact>> GetAll()
+        public override Task<List<Contact>> GetAll()
         {
-            try
-            {
-                var items = await GetAllFromOperation<Contact>(ServiceFactory.GetContactsService());
-                if (items == null)
-                {
-                    items = await GetAllFromStorage<Contact>();
-                }
-                else if (items.Count > 0)
-                {
-                    await Database.Instance().Truncate<Contact>();
-                    await StoreAllAsync(items);
-                }
-
-                return items;
-            }
-            catch (ArgumentNullException)
-            {
-                return new List<Contact>();
-            }
+            return GetAllAndStore(ServiceFactory.GetContactsService());
         }
     }
 }

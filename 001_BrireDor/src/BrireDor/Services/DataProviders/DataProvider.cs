@@ -1,5 +1,6 @@
 namespace BrireDor.Services.DataProviders
 {
+    using System;
     using System.Collections.Generic;
     using System.Linq;
     using System.Threading.Tasks;
@@ -9,6 +10,29 @@ namespace BrireDor.Services.DataProviders
     public abstract class DataProvider<T> where T : ModelBase, new()
     {
         public abstract Task<List<T>> GetAll();
+
+        protected async Task<List<T>> GetAllAndStore(HttpOperation httpOperation)
+        {
+            try
+            {
+                var items = await GetAllFromOperation<T>(httpOperation);
+                if (items == null)
+                {
+                    items = await GetAllFromStorage<T>();
+                }
+                else if (items.Count > 0)
+                {
+                    await Database.Instance().Truncate<T>();
+                    await StoreAllAsync(items);
+                }
+
+                return items;
+            }
+            catch (ArgumentNullException)
+            {
+                return new List<T>();
+            }
+        }
 
         protected async Task<List<TM>> GetAllFromOperation<TM>(HttpOperation httpOperation) where TM : ModelBase
         {
