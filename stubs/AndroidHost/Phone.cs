@@ -1,5 +1,4 @@
-// Stand-in for the phone: starts the app as Android does (application, then MainActivity), shows the visible page as text
-// and takes touches; activities the app starts are created here, anything else (a file, a web page) is an outside app.
+// Stand-in for the phone: starts the app as Android does, runs the activities it starts, shows the visible page as text and takes touches.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

@@ -1,5 +1,3 @@
-using System.IO;
-using AndroidHost;
 using Xunit;
 
 namespace BrireDor.Tests
@@ -9,21 +7,13 @@ namespace BrireDor.Tests
         [Fact]
         public void StartWithoutStoredProfileShowsLoginPage()
         {
-            var device = Directory.CreateTempSubdirectory("briredor-device").FullName;
-            try
-            {
-                using var phone = new Phone(device);
+            using var session = new PhoneSession();
 
-                var screen = phone.Show();
+            var screen = session.Phone.Show();
 
-                Assert.Contains("page: LoginEmailPage", screen);
-                Assert.Contains("  EntryEmail: CustomEntry", screen);
-                Assert.Contains("  NextButton: ", screen);
-            }
-            finally
-            {
-                Directory.Delete(device, true);
-            }
+            Assert.Contains("page: LoginEmailPage", screen);
+            Assert.Contains("  EntryEmail: CustomEntry", screen);
+            Assert.Contains("  NextButton: ", screen);
         }
     }
 }
