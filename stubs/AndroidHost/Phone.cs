@@ -211,7 +211,7 @@ namespace AndroidHost
         });
 
         // Runs a touch, then lets the app work until it is idle; returns what happened outside the page meanwhile.
-        string Run(Action action)
+        public string Run(Action action)
         {
             Func<bool> waitsOnUser = () => Dialogs.Current != null || outside.Count > 0 || Top is WebAuthenticatorActivity && !loading;
             Func<bool> signingIn = () => loading && Top is WebAuthenticatorActivity web && !web.IsFinishing;

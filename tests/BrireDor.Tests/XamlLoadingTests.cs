@@ -1,9 +1,13 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Linq.Expressions;
+using System.Xml.Linq;
 using BrireDor.Helpers;
 using BrireDor.Models;
 using BrireDor.Models.Temp;
+using BrireDor.Services.DataProviders;
 using BrireDor.Screens.GiveFeedback;
 using BrireDor.Screens.Portfolio;
 using BrireDor.Translations;
@@ -92,6 +96,49 @@ namespace BrireDor.Tests
 
             Assert.Equal("Enabled", next.GetTag());
             Assert.Equal(Color.FromHex("#2E6BE6"), next.BackgroundColor);
+        }
+    }
+}
+
+namespace BrireDor.Tests
+{
+    [Collection("backend")]
+    public class EveryViewTests
+    {
+        public EveryViewTests(Backend backend) { }
+
+        public static IEnumerable<object[]> XamlClasses() => typeof(App).Assembly.GetManifestResourceNames()
+            .Where(n => n.EndsWith(".xaml"))
+            .Select(n => XDocument.Load(typeof(App).Assembly.GetManifestResourceStream(n)).Root
+                .Attribute(XName.Get("Class", "http://schemas.microsoft.com/winfx/2009/xaml")).Value)
+            .Where(c => c != typeof(App).FullName)
+            .Select(c => new object[] { c });
+
+        // Pages that show an item get the logged-in user's first one; the sign-in page the environment with single sign-on.
+        static object Argument(Type type) =>
+            type == typeof(string) ? "" :
+            type == typeof(Feedback) ? new ReceivedFeedbackDataProvider().GetAll().Result[0] :
+            type == typeof(Compliment) ? new ReceivedComplimentDataProvider().GetAll().Result[0] :
+            type == typeof(Models.Environment) ? new EnvironmentDataProvider("anna@acme.test").GetAll().Result.Single(e => e.Authentication.SSO != null) :
+            type.IsValueType ? Activator.CreateInstance(type) :
+            typeof(Delegate).IsAssignableFrom(type) ? Expression.Lambda(type, Expression.Empty(),
+                type.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType))).Compile() :
+            type.IsAbstract || type.IsInterface ? null : Activator.CreateInstance(type);
+
+        [Theory]
+        [MemberData(nameof(XamlClasses))]
+        public void EveryViewConstructsAndLoadsItsXamlForALoggedInUser(string className)
+        {
+            using var session = new PhoneSession();
+            session.LogInAsAnna("anna-pass");
+            var constructor = typeof(App).Assembly.GetType(className).GetConstructors().OrderBy(c => c.GetParameters().Length).First();
+
+            var arguments = constructor.GetParameters().Select(p => Argument(p.ParameterType)).ToArray();
+            Element view = null;
+
+            session.Phone.Run(() => view = (Element)constructor.Invoke(arguments));
+
+            Assert.NotEmpty(view.LogicalChildren);
         }
     }
 }
