@@ -62,6 +62,10 @@ namespace BrireDor.Tests
 
         static PhoneSession() => AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(Folder, true);
 
+        // The app's files live in that folder from the start, before any test touches the database.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void UseDeviceFolder() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
+
         public Phone Phone { get; } = new Phone(Folder);
 
         // Runs the commands and returns what they printed, then the screen.

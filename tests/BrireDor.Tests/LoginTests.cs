@@ -77,11 +77,11 @@ namespace BrireDor.Tests
             CookieStorage.StoreCookies(cookies);
             backend.Received();
 
-            var screen = session.Run("row OverviewListView 0");
+            var screen = session.Run("tap MessagesTab");
 
             Assert.Contains("page: LoginEmailPage", screen);
             Assert.Null(Models.Profile.Current());
-            Assert.Contains(backend.Received(), l => l.Contains("/compliments/c1/mark-read"));
+            Assert.Contains(backend.Received(), l => l.Contains("/ad-hoc-requests?role=reviewer"));
         }
     }
 }
