@@ -17,8 +17,6 @@ namespace Android.Content
 
         // Stand-in: the assembly that holds the app's Resource class and embedded resources (the one that defines the activity).
         internal static Assembly AppAssembly;
-        // Stand-in: every intent passed to StartActivity, for the device stand-in.
-        public static readonly List<Intent> StartedIntents = new List<Intent>();
         public static event Action<Intent> ActivityStarted;
 
         static Android.App.NotificationManager notificationManager;
@@ -53,7 +51,6 @@ namespace Android.Content
 
         public virtual void StartActivity(Intent intent)
         {
-            StartedIntents.Add(intent);
             ActivityStarted?.Invoke(intent);
         }
     }

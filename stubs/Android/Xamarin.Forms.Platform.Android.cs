@@ -63,7 +63,5 @@ namespace Xamarin.Forms.Platform.Android
         public global::Android.Views.View Control { get; private set; }
 
         protected virtual void OnElementPropertyChanged(PropertyChangedEventArgs args) { }
-
-        public override void SendOnElementPropertyChanged(PropertyChangedEventArgs args) => OnElementPropertyChanged(args);
     }
 }

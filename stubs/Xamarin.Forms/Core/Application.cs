@@ -13,7 +13,6 @@ namespace Xamarin.Forms
         const string PropertyStoreFile = "PropertyStore.forms";
         static Application _current;
         Page _mainPage;
-        ResourceDictionary _resources;
         bool _started;
         internal readonly List<Page> Modals = new List<Page>();
         PlatformConfigurationRegistry<Application> _platformConfigurationRegistry;
@@ -31,29 +30,6 @@ namespace Xamarin.Forms
         }
 
         public IDictionary<string, object> Properties { get; }
-
-        public ResourceDictionary Resources
-        {
-            get
-            {
-                if (_resources == null)
-                {
-                    _resources = new ResourceDictionary();
-                    _resources.StylesChanged += TreeChanged;
-                }
-                return _resources;
-            }
-            set
-            {
-                if (_resources != null) _resources.StylesChanged -= TreeChanged;
-                _resources = value;
-                if (value != null) value.StylesChanged += TreeChanged;
-                OnPropertyChanged();
-                TreeChanged();
-            }
-        }
-
-        internal ResourceDictionary ResourcesOrNull => _resources;
 
         public Page MainPage
         {

@@ -219,12 +219,6 @@ namespace Xamarin.Forms
         public bool IsDestructive { get => (bool)GetValue(IsDestructiveProperty); set => SetValue(IsDestructiveProperty, value); }
 
         public event EventHandler Clicked;
-
-        public void Activate()
-        {
-            if (Command?.CanExecute(CommandParameter) == true) Command.Execute(CommandParameter);
-            Clicked?.Invoke(this, EventArgs.Empty);
-        }
     }
 
     public partial class Command : ICommand

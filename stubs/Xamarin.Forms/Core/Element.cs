@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.Collections.Specialized;
-using System.ComponentModel;
 using System.Linq;
 
 namespace Xamarin.Forms
@@ -14,18 +12,35 @@ namespace Xamarin.Forms
 
         Element _parent;
         readonly List<Element> _logicalChildren = new List<Element>();
-        IEffectControlProvider _effectControlProvider;
-
-        protected Element()
-        {
-            var effects = new ObservableCollection<Effect>();
-            effects.CollectionChanged += EffectsChanged;
-            Effects = effects;
-        }
+        ResourceDictionary _resources;
 
         public string StyleId { get; set; }
         public string ClassId { get => (string)GetValue(ClassIdProperty); set => SetValue(ClassIdProperty, value); }
-        public IList<Effect> Effects { get; }
+        public IList<Effect> Effects { get; } = new List<Effect>();
+
+        // Stand-in: here once for both VisualElement and Application, which have it in Xamarin.Forms.
+        public ResourceDictionary Resources
+        {
+            get
+            {
+                if (_resources == null)
+                {
+                    _resources = new ResourceDictionary();
+                    _resources.StylesChanged += TreeChanged;
+                }
+                return _resources;
+            }
+            set
+            {
+                if (_resources != null) _resources.StylesChanged -= TreeChanged;
+                _resources = value;
+                if (value != null) value.StylesChanged += TreeChanged;
+                OnPropertyChanged(nameof(Resources));
+                TreeChanged();
+            }
+        }
+
+        internal ResourceDictionary ResourcesOrNull => _resources;
 
         // Stand-in addition: the device host walks the tree through this.
         public virtual IEnumerable<Element> LogicalChildren => _logicalChildren;
@@ -75,20 +90,12 @@ namespace Xamarin.Forms
             base.OnBindingContextChanged();
         }
 
-        protected override void OnPropertyChanged(string propertyName = null)
-        {
-            base.OnPropertyChanged(propertyName);
-            if (Effects.Count == 0) return;
-            foreach (var effect in Effects.Where(e => e != null && e.IsAttached).ToList())
-                effect.SendOnElementPropertyChanged(new PropertyChangedEventArgs(propertyName));
-        }
-
         // Looks a resource up from this element through its parents to Application.Current.Resources.
         public bool TryGetResource(string key, out object value)
         {
             for (var e = this; e != null; e = e.Parent)
             {
-                var rd = (e as VisualElement)?.ResourcesOrNull ?? (e as Application)?.ResourcesOrNull;
+                var rd = e.ResourcesOrNull;
                 if (rd != null && rd.TryGetValue(key, out value)) return true;
             }
             var app = Application.Current?.ResourcesOrNull;
@@ -96,42 +103,6 @@ namespace Xamarin.Forms
             value = null;
             return false;
         }
-
-        public IEffectControlProvider EffectControlProvider
-        {
-            get => _effectControlProvider;
-            set
-            {
-                if (_effectControlProvider == value) return;
-                foreach (var e in Effects) e.SendDetached();
-                _effectControlProvider = value;
-                foreach (var e in Effects) AttachEffect(e);
-            }
-        }
-
-        void EffectsChanged(object sender, NotifyCollectionChangedEventArgs e)
-        {
-            if (e.OldItems != null)
-                foreach (Effect effect in e.OldItems) effect.SendDetached();
-            if (e.NewItems != null)
-                foreach (Effect effect in e.NewItems) AttachEffect(effect);
-        }
-
-        void AttachEffect(Effect effect)
-        {
-            if (_effectControlProvider == null) return;
-            var toRegister = effect is RoutingEffect r ? r.Inner : effect;
-            if (toRegister == null) return;
-            _effectControlProvider.RegisterEffect(toRegister);
-            toRegister.Element = this;
-            effect.Element = this;
-            effect.SendAttached();
-        }
-    }
-
-    public partial interface IEffectControlProvider
-    {
-        void RegisterEffect(Effect effect);
     }
 
     public abstract partial class NavigableElement : Element
@@ -156,7 +127,6 @@ namespace Xamarin.Forms
             propertyChanged: (b, o, n) => ((VisualElement)b).UpdateStyle());
 
         static VisualElement _focused;
-        ResourceDictionary _resources;
         Style _appliedStyle;
 
         public bool IsVisible { get => (bool)GetValue(IsVisibleProperty); set => SetValue(IsVisibleProperty, value); }
@@ -177,29 +147,6 @@ namespace Xamarin.Forms
 
         public event EventHandler<FocusEventArgs> Focused;
         public event EventHandler<FocusEventArgs> Unfocused;
-
-        public ResourceDictionary Resources
-        {
-            get
-            {
-                if (_resources == null)
-                {
-                    _resources = new ResourceDictionary();
-                    _resources.StylesChanged += TreeChanged;
-                }
-                return _resources;
-            }
-            set
-            {
-                if (_resources != null) _resources.StylesChanged -= TreeChanged;
-                _resources = value;
-                if (value != null) value.StylesChanged += TreeChanged;
-                OnPropertyChanged(nameof(Resources));
-                TreeChanged();
-            }
-        }
-
-        internal ResourceDictionary ResourcesOrNull => _resources;
 
         public bool Focus()
         {

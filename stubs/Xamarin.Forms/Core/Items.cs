@@ -241,13 +241,6 @@ namespace Xamarin.Forms
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, item));
         }
 
-        // Stand-in: a pull-to-refresh gesture.
-        public void SendRefreshing()
-        {
-            IsRefreshing = true;
-            if (RefreshCommand?.CanExecute(null) == true) RefreshCommand.Execute(null);
-        }
-
         public void BeginRefresh() => IsRefreshing = true;
         public void EndRefresh() => IsRefreshing = false;
         public void ScrollTo(object item, ScrollToPosition position, bool animated) { }

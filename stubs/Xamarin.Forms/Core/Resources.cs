@@ -2,9 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Linq;
-using System.Reflection;
 
 namespace Xamarin.Forms
 {
@@ -69,86 +66,30 @@ namespace Xamarin.Forms
     {
         protected Effect() { }
 
-        public Element Element { get; internal set; }
-        public bool IsAttached { get; private set; }
+        public Element Element { get; }
 
         protected abstract void OnAttached();
         protected abstract void OnDetached();
-
-        // Stand-in: public so the platform stand-in can drive it, as the renderers do in Xamarin.Forms.
-        public virtual void SendAttached()
-        {
-            if (IsAttached) return;
-            OnAttached();
-            IsAttached = true;
-        }
-
-        public virtual void SendDetached()
-        {
-            if (!IsAttached) return;
-            OnDetached();
-            IsAttached = false;
-        }
-
-        public virtual void SendOnElementPropertyChanged(PropertyChangedEventArgs args) { }
-
-        static readonly Dictionary<string, Type> Exported = new Dictionary<string, Type>();
-        static int _scannedAssemblies;
-
-        public static Effect Resolve(string name)
-        {
-            Type type;
-            lock (Exported)
-            {
-                var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-                if (!Exported.TryGetValue(name, out type) && assemblies.Length != _scannedAssemblies)
-                {
-                    _scannedAssemblies = assemblies.Length;
-                    foreach (var asm in assemblies.Where(a => !a.IsDynamic))
-                    {
-                        var group = asm.GetCustomAttribute<ResolutionGroupNameAttribute>()?.ShortName;
-                        foreach (var ex in asm.GetCustomAttributes<ExportEffectAttribute>())
-                            Exported[group == null ? ex.Id : group + "." + ex.Id] = ex.Type;
-                    }
-                    Exported.TryGetValue(name, out type);
-                }
-            }
-            return type != null ? (Effect)Activator.CreateInstance(type) : new NullEffect();
-        }
-    }
-
-    internal sealed partial class NullEffect : Effect
-    {
-        protected override void OnAttached() { }
-        protected override void OnDetached() { }
     }
 
     public partial class RoutingEffect : Effect
     {
-        protected RoutingEffect(string effectId) { Inner = Resolve(effectId); }
-
-        internal Effect Inner { get; }
+        protected RoutingEffect(string effectId) { }
 
         protected override void OnAttached() { }
         protected override void OnDetached() { }
-        public override void SendAttached() { Inner?.SendAttached(); base.SendAttached(); }
-        public override void SendDetached() { Inner?.SendDetached(); base.SendDetached(); }
-        public override void SendOnElementPropertyChanged(PropertyChangedEventArgs args) => Inner?.SendOnElementPropertyChanged(args);
     }
 
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
     public partial class ExportEffectAttribute : Attribute
     {
-        public ExportEffectAttribute(Type effectType, string uniqueName) { Type = effectType; Id = uniqueName; }
-        internal Type Type { get; }
-        internal string Id { get; }
+        public ExportEffectAttribute(Type effectType, string uniqueName) { }
     }
 
     [AttributeUsage(AttributeTargets.Assembly)]
     public partial class ResolutionGroupNameAttribute : Attribute
     {
-        public ResolutionGroupNameAttribute(string name) { ShortName = name; }
-        internal string ShortName { get; }
+        public ResolutionGroupNameAttribute(string name) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

@@ -61,13 +61,10 @@ namespace Xamarin.Forms.Internals
             get { lock (Open_) return Open_.LastOrDefault(); }
         }
 
-        public static event Action<Dialog> Opened;
-
         public static Dialog Open(string kind, string title, string message, string[] buttons)
         {
             var dialog = new Dialog(kind, title, message, buttons);
             lock (Open_) Open_.Add(dialog);
-            Opened?.Invoke(dialog);
             return dialog;
         }
     }

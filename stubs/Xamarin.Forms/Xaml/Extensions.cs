@@ -244,7 +244,7 @@ namespace Xamarin.Forms.Xaml
         {
             for (var i = parents.Count - 1; i >= 0; i--)
             {
-                var resources = parents[i] as ResourceDictionary ?? (parents[i] as VisualElement)?.ResourcesOrNull ?? (parents[i] as Application)?.ResourcesOrNull;
+                var resources = parents[i] as ResourceDictionary ?? (parents[i] as Element)?.ResourcesOrNull;
                 if (resources != null && resources.TryGetValue(key, out var found))
                     return found;
             }

@@ -15,23 +15,29 @@ namespace BrireDor.Services.DataProviders
         {
             try
             {
-                var items = await GetAllFromOperation<T>(httpOperation);
-                if (items == null)
-                {
-                    items = await GetAllFromStorage<T>();
-                }
-                else if (items.Count > 0)
-                {
-                    await Database.Instance().Truncate<T>();
-                    await StoreAllAsync(items);
-                }
-
-                return items;
+                return await StoreOrRestore(await GetAllFromOperation<T>(httpOperation));
             }
             catch (ArgumentNullException)
             {
                 return new List<T>();
             }
+        }
+
+        // Fetched items replace the stored ones; a failed fetch (null) gives the stored ones
+        protected async Task<List<T>> StoreOrRestore(List<T> items)
+        {
+            if (items == null)
+            {
+                return await GetAllFromStorage<T>();
+            }
+
+            if (items.Count > 0)
+            {
+                await Database.Instance().Truncate<T>();
+                await StoreAllAsync(items);
+            }
+
+            return items;
         }
 
         protected async Task<List<TM>> GetAllFromOperation<TM>(HttpOperation httpOperation) where TM : ModelBase

@@ -4,7 +4,6 @@ namespace BrireDor.Services.DataProviders
     using System.Collections.Generic;
     using System.Threading.Tasks;
     using Models;
-    using Storage;
 
     public class MessagesDataProvider : DataProvider<Message>
     {
@@ -14,10 +13,10 @@ namespace BrireDor.Services.DataProviders
             {
                 var adhocMessages = await GetAllFromOperation<Message>(ServiceFactory.GetAdhocMessagesService());
                 var questionnaireMessages = await GetAllFromOperation<Message>(ServiceFactory.GetQuetionnarieMessagesService());
-                var items = MergeLists(adhocMessages, questionnaireMessages);
-                if (items == null)
+                var fetched = MergeLists(adhocMessages, questionnaireMessages);
+                var items = await StoreOrRestore(fetched);
+                if (fetched == null)
                 {
-                    items = await GetAllFromStorage<Message>();
                     var questionnaires = await new QuestionnaireDataProvider().GetAll();
                     var contacts = await new ContactDataProvider().GetAll();
 
@@ -29,11 +28,6 @@ namespace BrireDor.Services.DataProviders
                             message.PopulateReviewee(contacts);
                         }
                     }
-                }
-                else if (items.Count > 0)
-                {
-                    await Database.Instance().Truncate<Message>();
-                    await StoreAllAsync(items);
                 }
 
                 return items;
