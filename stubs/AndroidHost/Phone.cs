@@ -65,6 +65,7 @@ namespace AndroidHost
                 case "tap": return Tap(Arg(1));
                 case "row": return Row(Arg(1), int.Parse(Arg(2)));
                 case "answer": return Answer(line.Trim().Substring(6).Trim());
+                case "menu": return Menu(Arg(1), int.Parse(Arg(2).Split(' ', 2)[0]), Arg(2).Split(' ', 2).Last());
                 case "back": return Back();
                 case "push": return Push(line.Trim().Substring(4).Trim());
                 case "notification": return Notification(int.Parse(Arg(1)));
@@ -87,10 +88,13 @@ namespace AndroidHost
             {
                 var page = VisiblePage();
                 screen.AppendLine("page: " + page?.GetType().Name);
+                var fields = Fields(page);
                 foreach (var (name, element) in Named(page))
                 {
                     screen.Append($"  {name}: {element.GetType().Name}");
                     var text = TextOf(element);
+                    if (text == null && !(element is ListView || element is CarouselView) && !Tree(element).Any(d => fields.ContainsKey(d) || d.StyleId != null) && Texts(element).Any())
+                        text = string.Join(" | ", Texts(element));
                     if (text != null)
                         screen.Append($" \"{text}\"");
                     if (element is InputView input && string.IsNullOrEmpty(input.Text) && input.Placeholder != null)
@@ -104,7 +108,8 @@ namespace AndroidHost
                     {
                         var rows = Rows(element);
                         for (var i = 0; i < rows.Count; i++)
-                            screen.AppendLine($"    [{i}] {string.Join(" | ", Texts(rows[i].View))}");
+                            screen.AppendLine($"    [{i}] {string.Join(" | ", Texts(rows[i].View))}" +
+                                (rows[i].View is Cell cell && cell.ContextActions.Count > 0 ? $" (menu: {string.Join(", ", cell.ContextActions.Select(m => m.Text))})" : ""));
                     }
                 }
                 if (page?.GetType().GetProperty("BannerVisible")?.GetValue(page) is true)
@@ -122,6 +127,11 @@ namespace AndroidHost
 
         public string Type(string name, string text) => Run(() =>
         {
+            if (Find(name) is Slider slider)
+            {
+                slider.Value = double.Parse(text, System.Globalization.CultureInfo.InvariantCulture);
+                return;
+            }
             var input = Find(name) as InputView ?? throw new InvalidOperationException(name + " is no entry");
             input.Focus();
             input.Text = text;
@@ -161,14 +171,24 @@ namespace AndroidHost
                 ((CarouselView)element).Position = index;
         });
 
-        // Answers the open alert, action sheet or prompt; on a web page, loads the given address (e.g. the sign-in redirect).
+        // Long-presses a list row and picks its context action with that text.
+        public string Menu(string name, int index, string text) => Run(() =>
+            ((Cell)Rows(Find(name))[index].View).ContextActions.First(m => m.Text == text).Activate());
+
+        // Answers the open alert, action sheet or prompt; on a web page, loads the given address (e.g. the sign-in page or
+        // its redirect), following the server's redirects up to the app's redirect address.
         public string Answer(string text) => Run(() =>
         {
             if (Top is WebAuthenticatorActivity web && outside.Count == 0)
             {
-                loading = text.StartsWith(web.Authenticator.RedirectUrl.AbsoluteUri.TrimEnd('/'), StringComparison.OrdinalIgnoreCase);
+                var url = new Uri(text);
+                bool Back(Uri u) => u.AbsoluteUri.StartsWith(web.Authenticator.RedirectUrl.AbsoluteUri.TrimEnd('/'), StringComparison.OrdinalIgnoreCase);
+                using (var http = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+                    while (!Back(url) && http.GetAsync(url).Result.Headers.Location is Uri next)
+                        url = new Uri(url, next);
+                loading = Back(url);
                 web.Authenticator.Error += (sender, e) => loading = false;
-                web.Navigate(new Uri(text));
+                web.Navigate(url);
             }
             else
                 (Dialogs.Current ?? throw new InvalidOperationException("no dialog is open")).Answer(text);
@@ -277,11 +297,15 @@ namespace AndroidHost
             }
         }
 
-        // The page's named elements in tree order: x:Name fields of the page, else StyleId; list rows are not walked.
+        // The page's named elements in tree order: x:Name fields of the page, else StyleId; an unnamed entry, slider or tappable view
+        // is named by its type (numbered from the second on); list rows are not walked.
         static IEnumerable<(string Name, Element Element)> Named(Page page)
         {
             var fields = Fields(page);
-            return Tree(page).Select(e => (fields.TryGetValue(e, out var name) ? name : e.StyleId, e)).Where(n => n.Item1 != null);
+            var counts = new Dictionary<string, int>();
+            string ByType(string type) => (counts[type] = counts.GetValueOrDefault(type) + 1) == 1 ? type : type + counts[type];
+            return Tree(page).Select(e => (fields.TryGetValue(e, out var name) ? name : e.StyleId ??
+                (e is InputView || e is Slider || e is View v && v.GestureRecognizers.Count > 0 ? ByType(e.GetType().Name) : null), e)).Where(n => n.Item1 != null).ToList();
         }
 
         static Dictionary<Element, string> Fields(Page page)

@@ -219,6 +219,12 @@ namespace Xamarin.Forms
         public bool IsDestructive { get => (bool)GetValue(IsDestructiveProperty); set => SetValue(IsDestructiveProperty, value); }
 
         public event EventHandler Clicked;
+
+        public void Activate()
+        {
+            Command?.Execute(CommandParameter);
+            Clicked?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public partial class Command : ICommand

@@ -107,7 +107,8 @@ namespace Xamarin.Forms
 
     public abstract partial class NavigableElement : Element
     {
-        public INavigation Navigation => new NavigationProxy(this);
+        NavigationProxy _navigation;
+        public INavigation Navigation => _navigation ?? (_navigation = new NavigationProxy(this));
     }
 
     public partial class VisualElement : NavigableElement

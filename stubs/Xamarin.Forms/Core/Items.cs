@@ -150,6 +150,7 @@ namespace Xamarin.Forms
                 {
                     if (!_grouped()) { list.Add(Make(old, item, false)); continue; }
                     list.Add(Make(old, item, true));
+                    if (item is INotifyCollectionChanged inner) { inner.CollectionChanged -= Changed; inner.CollectionChanged += Changed; }
                     if (item is IEnumerable group && !(item is string))
                         foreach (var sub in group.Cast<object>().ToList()) list.Add(Make(old, sub, false));
                 }

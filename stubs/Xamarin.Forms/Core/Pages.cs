@@ -225,16 +225,18 @@ namespace Xamarin.Forms
     sealed class NavigationProxy : INavigation
     {
         readonly Element _element;
+        NavigationPage _last;
 
         internal NavigationProxy(Element element) { _element = element; }
 
+        // A page just popped still navigates through its NavigationPage, as the real pop ends only after its animation.
         NavigationPage Nav
         {
             get
             {
                 for (var e = _element; e != null; e = e.Parent)
-                    if (e is NavigationPage np) return np;
-                return null;
+                    if (e is NavigationPage np) return _last = np;
+                return _last;
             }
         }
 

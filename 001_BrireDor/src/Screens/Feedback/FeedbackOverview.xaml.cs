@@ -318,6 +318,7 @@ namespace BrireDor.Screens.Feedback
         private async Task CloseMenuAnimations()
 
         {
+            isTodoCloseAnimations = false;
             SetIntialAnimationView();
 
             await Task.WhenAll(

@@ -146,6 +146,7 @@ namespace BrireDor.Screens.Messages
 
         private async Task CloseMenuAnimations()
         {
+            isTodoCloseAnimations = false;
             SetIntialAnimationView();
 
             await Task.WhenAll(
