@@ -223,11 +223,18 @@ namespace Xamarin.Forms
             foreach (var c in owner.LogicalChildren.ToList()) owner.RemoveLogicalChild(c);
             if (template == null)
             {
-                (owner as ContentView)?.AttachContent();
-                (owner as ContentPage)?.AttachContent();
+                ContentChanged(owner, null, (owner as ContentView)?.Content ?? (owner as ContentPage)?.Content);
                 return;
             }
             owner.AddLogicalChild(template.CreateContent() as Element);
+        }
+
+        // A ContentView's or ContentPage's content is its child, unless a control template shows it through a ContentPresenter.
+        internal static void ContentChanged(Element owner, View old, View content)
+        {
+            if (((IControlTemplated)owner).ControlTemplate != null) return;
+            owner.RemoveLogicalChild(old);
+            if (content != null) owner.AddLogicalChild(content);
         }
     }
 
@@ -235,21 +242,9 @@ namespace Xamarin.Forms
     public partial class ContentView : TemplatedView
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentView), null,
-            propertyChanged: (b, o, n) => ((ContentView)b).ContentChanged((View)o));
+            propertyChanged: (b, o, n) => TemplateUtilities.ContentChanged((Element)b, (View)o, (View)n));
 
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
-
-        void ContentChanged(View old)
-        {
-            if (ControlTemplate != null) return;
-            RemoveLogicalChild(old);
-            AttachContent();
-        }
-
-        internal void AttachContent()
-        {
-            if (Content != null) AddLogicalChild(Content);
-        }
     }
 
     public partial class ContentPresenter : Layout

@@ -68,21 +68,9 @@ namespace Xamarin.Forms
     public partial class ContentPage : TemplatedPage
     {
         public static readonly BindableProperty ContentProperty = BindableProperty.Create(nameof(Content), typeof(View), typeof(ContentPage), null,
-            propertyChanged: (b, o, n) => ((ContentPage)b).ContentChanged((View)o));
+            propertyChanged: (b, o, n) => TemplateUtilities.ContentChanged((Element)b, (View)o, (View)n));
 
         public View Content { get => (View)GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
-
-        void ContentChanged(View old)
-        {
-            if (ControlTemplate != null) return;
-            RemoveLogicalChild(old);
-            AttachContent();
-        }
-
-        internal void AttachContent()
-        {
-            if (Content != null) AddLogicalChild(Content);
-        }
     }
 
     public partial class NavigationPage : Page
