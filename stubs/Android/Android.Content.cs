@@ -151,6 +151,8 @@ namespace Android.Content.Res
 
         public int GetColor(int id, Theme theme) => ParseColor(Value("color", Name("Color", id)));
 
+        public Stream OpenRawResource(int id) => Open("drawable", Name("Drawable", id), out _);
+
         internal static Type ResourceClass(string kind) =>
             Context.AppAssembly?.GetTypes().FirstOrDefault(t => t.Name == kind && t.DeclaringType?.Name == "Resource");
 

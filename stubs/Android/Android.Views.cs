@@ -44,9 +44,7 @@ namespace Android.Views
 
     public partial class Window : Java.Lang.Object
     {
-        public Window(Context context) { DecorView = new Android.Widget.FrameLayout(context); }
-
-        public View DecorView { get; }
+        public Window(Context context) { }
 
         public void AddFlags(WindowManagerFlags flags) { }
         public void ClearFlags(WindowManagerFlags flags) { }

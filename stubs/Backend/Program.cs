@@ -18,7 +18,7 @@ var store = Store.Load(builder.Configuration["seed"] ?? Path.Combine(AppContext.
 var defaultAvatar = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
 var app = builder.Build();
 
-// One request at a time; each is logged on stdout with its JSON body (what the backend received).
+// One request at a time; each is logged on stdout with its JSON body, or the size of another body (what the backend received).
 var gate = new SemaphoreSlim(1);
 app.Use(async (c, next) =>
 {
@@ -26,7 +26,7 @@ app.Use(async (c, next) =>
     var text = await new StreamReader(c.Request.Body, leaveOpen: true).ReadToEndAsync();
     c.Request.Body.Position = 0;
     var json = c.Request.ContentType?.Contains("json") == true;
-    Console.WriteLine($"{c.Request.Method} {c.Request.Host}{c.Request.Path}{c.Request.QueryString} {(json ? text : "")}");
+    Console.WriteLine($"{c.Request.Method} {c.Request.Host}{c.Request.Path}{c.Request.QueryString} {(json ? text : c.Request.ContentLength > 0 ? c.Request.ContentLength + " bytes" : "")}");
     try { c.Items["body"] = json ? JsonNode.Parse(text) : null; } catch (JsonException) { }
     await gate.WaitAsync();
     try { await next(); } finally { gate.Release(); }

@@ -25,6 +25,8 @@ namespace BrireDor
             InitializeComponent();
             AnalyticsService = analyticsService;
 
+            var deviceLanguage = DependencyService.Get<ILocalize>().GetDeviceCultureInfo().TwoLetterISOLanguageName;
+            DependencyService.Get<ILocalize>().SetAppCulture(new CultureInfo(deviceLanguage == GlobalConstants.ENGLISH_SHORTCODE || deviceLanguage == GlobalConstants.DUTCH_SHORTCODE ? deviceLanguage : GlobalConstants.FALLBACK_LANGUAGE));
             var profile = Profile.Current();
             if (profile != null && profile.IsLoggedIn())
             {

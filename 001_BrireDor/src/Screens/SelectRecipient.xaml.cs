@@ -199,7 +199,7 @@ namespace BrireDor.Screens
 
         void ButtonChoose_Clicked(object sender, EventArgs e)
         {
-            if (Delegate != null)
+            if (Delegate != null && string.Equals(BindableProperties.GetTag(ButtonChoose), "Enabled"))
             {
                 var selectedListItems = selectedItems[0];
                 if (selectedListItems != null && selectedListItems.Model != null)

@@ -26,6 +26,9 @@ namespace BrireDor.Droid
             public const int rediusPink = 0x7f020012;
             public const int rediusPurple = 0x7f020013;
             public const int rediusYellow = 0x7f020014;
+            public const int Champaigne = 0x7f020015;
+            public const int Flowers = 0x7f020016;
+            public const int ThumbsUp = 0x7f020017;
         }
 
         public static partial class Layout

@@ -4,8 +4,13 @@ namespace BrireDor.UI
 {
     public class ExtendedEditorControl : Editor
     {
+        public ExtendedEditorControl()
+        {
+            TextChanged += (sender, e) => IsHintEnabled = string.IsNullOrEmpty(e.NewTextValue);
+        }
+
         public static readonly BindableProperty HintProperty =
-            BindableProperty.Create(nameof(Hint), typeof(string), typeof(ExtendedEditorControl), null);
+            BindableProperty.Create(nameof(Hint), typeof(string), typeof(ExtendedEditorControl), null, propertyChanged: (b, o, n) => ((ExtendedEditorControl)b).Placeholder = (string)n);
 
         public string Hint
         {
@@ -23,7 +28,7 @@ namespace BrireDor.UI
         }
 
         public static readonly BindableProperty IsHintEnabledProperty =
-            BindableProperty.Create(nameof(IsHintEnabled), typeof(bool), typeof(ExtendedEditorControl), false);
+            BindableProperty.Create(nameof(IsHintEnabled), typeof(bool), typeof(ExtendedEditorControl), true);
 
         public bool IsHintEnabled
         {

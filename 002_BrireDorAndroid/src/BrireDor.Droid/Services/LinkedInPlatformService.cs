@@ -1,7 +1,7 @@
 using System.IO;
 using Android.Content;
-using Android.Graphics;
 using BrireDor.Droid.Services;
+using BrireDor.Helpers;
 using BrireDor.Services.DependencyServices;
 using Plugin.CurrentActivity;
 using Xamarin.Auth;
@@ -12,15 +12,14 @@ namespace BrireDor.Droid.Services
 {
     public class LinkedInPlatformService : ILinkedInPlatformService
     {
-        // A screenshot of the current screen, as PNG.
+        // The picture of the compliment's type (GlobalConstants.ComplimentImage), as the drawable's bytes.
         public byte[] GetMemoryStream()
         {
-            var metrics = CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics;
-            var bitmap = Bitmap.CreateBitmap(metrics.WidthPixels, metrics.HeightPixels, Bitmap.Config.Argb8888);
-            CrossCurrentActivity.Current.Activity.Window.DecorView.Draw(new Canvas(bitmap));
+            var id = (int)typeof(Resource.Drawable).GetField(GlobalConstants.ComplimentImage).GetValue(null);
+            using (var image = CrossCurrentActivity.Current.Activity.Resources.OpenRawResource(id))
             using (var stream = new MemoryStream())
             {
-                bitmap.Compress(Bitmap.CompressFormat.Png, 100, stream);
+                image.CopyTo(stream);
                 return stream.ToArray();
             }
         }

@@ -100,6 +100,8 @@ namespace BrireDor.Screens.Compliments
             
             complimentList = new ObservableComplimentListViewItemCollection();
             List<ListViewItem<Compliment>> items = new List<ListViewItem<Compliment>>();
+            foreach (var compliment in compliments)
+                items.Add(new ListViewItem<Compliment>(compliment) { Title = compliment.FromContact?.Name ?? "", Subtitle = compliment.Comment, ImageURL = compliment.FromContact?.AvatarURI ?? "Avatar_email", Date = compliment.Created });
 
             complimentList.SetRange(items);
         }
@@ -111,6 +113,8 @@ namespace BrireDor.Screens.Compliments
 
             feedbackList = new ObservableRequestListViewItemCollection<FeedbackGiven>();
             List<ListViewItem<FeedbackGiven>> items = new List<ListViewItem<FeedbackGiven>>();
+            foreach (var feedback in givenFeedback)
+                items.Add(new ListViewItem<FeedbackGiven>(feedback) { Title = feedback.Reviewee?.Name ?? feedback.RevieweeEmail, Subtitle = Translations.Translations.Label_HasReceivedFeedback, ImageURL = feedback.Reviewee?.AvatarURI ?? "Avatar_email", Date = feedback.Created });
 
             feedbackList.SetRange(items);
         }
@@ -192,7 +196,7 @@ namespace BrireDor.Screens.Compliments
             var listView = (ListView)sender;
             listView.SelectedItem = null;
 
-            var item = (ListViewItem<Compliment>)e.Item;
+            var item = e.Item as ListViewItem<Compliment>;
             if (item != null && item.Model != null)
             {
                 var complimentDetail = new ComplimentDetail(item.Model);

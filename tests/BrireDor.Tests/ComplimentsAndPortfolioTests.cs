@@ -1,0 +1,49 @@
+using System.Reflection;
+using Xunit;
+
+namespace BrireDor.Tests
+{
+    [Collection("backend")]
+    public class ComplimentsAndPortfolioTests
+    {
+        readonly Backend backend;
+
+        public ComplimentsAndPortfolioTests(Backend backend) => this.backend = backend;
+
+        // The app's text for a key, in the app's language.
+        static string T(string key) => (string)typeof(App).Assembly.GetType("BrireDor.Translations.Translations").GetProperty(key, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+
+        [Fact]
+        public void ComplimentsTabListsReceivedComplimentsAndGivenFeedback()
+        {
+            using (var session = new PhoneSession())
+            {
+                session.LogInAsAnna("anna-pass");
+                backend.Received();
+                var compliments = session.Run("tap CancelButton", "tap StackLayout");
+                Assert.Matches(@"\[0\] Bram de Boer \| Great demo yesterday! \|.*\n\s+\[1\] Carla Smit \| Thanks for helping me out\. \|", compliments);
+                Assert.Contains(backend.Received(), l => l.EndsWith("/api/1.0.0/compliments "));
+            }
+            using (var session = new PhoneSession())
+            {
+                session.Run("type EntryEmail carla@acme.test", "type EntryPassword carla-pass", "tap ButtonLogin", "tap CancelButton");
+                var given = session.Run("tap StackLayout", "tap GiveFeedbackTab");
+                Assert.Matches($@"\[0\] Anna Jansen \| {T("Label_HasReceivedFeedback")} \|", given);
+                Assert.Contains("page: GiveFeedbackComplimentsOverview", session.Run("row ListView 0"));
+            }
+        }
+
+        [Fact]
+        public void CreatePdfWithAnEmptyTitleIsRefused()
+        {
+            using var session = new PhoneSession();
+            session.LogInAsAnna("anna-pass");
+
+            var screen = session.Run("tap CancelButton", "tap PlusButton", "tap PortfolioImageLayout", "tap CreatePortfolioButton", "tap FromDateLayout", "tap Month1", "tap CreatePortfolioButton");
+
+            Assert.Contains($"TitleEditor: ExtendedEditorControl \"\" (placeholder \"{T("Label_YourTitle")}\")", screen);
+            Assert.Contains("banner: " + T("ErrorMessagePortfolioTitle"), screen);
+            Assert.Contains("page: PortfolioCreatePage", screen);
+        }
+    }
+}
