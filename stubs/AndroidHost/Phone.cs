@@ -349,6 +349,7 @@ namespace AndroidHost
             Button button => button.Text,
             InputView input => input.Text ?? "",
             TextCell cell => string.Join(" | ", new[] { cell.Text, cell.Detail }.Where(t => !string.IsNullOrEmpty(t))),
+            WebView web => Xamarin.Forms.Platform.Android.Platform.GetRenderer(web)?.View is Android.Webkit.WebView view ? $"{view.Url} | {view.Text}" : null,
             _ => null,
         };
 
@@ -365,6 +366,7 @@ namespace AndroidHost
 
         // The app's main thread: runs posted work (await continuations, started activities) until the app is idle,
         // i.e. no posted work, nothing busy and no async handler running (or the app waits on the user), for a short while.
+        // Then the platform renders the page shown, which may start more work.
         sealed class Pump : SynchronizationContext
         {
             readonly BlockingCollection<(SendOrPostCallback Callback, object State)> queue = new BlockingCollection<(SendOrPostCallback, object)>();
@@ -392,7 +394,8 @@ namespace AndroidHost
                             work.Callback(work.State);
                             quietSince = DateTime.UtcNow;
                         }
-                        else if ((Volatile.Read(ref running) == 0 || waitsOnUser()) && !busy() && DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(100))
+                        else if ((Volatile.Read(ref running) == 0 || waitsOnUser()) && !busy() && DateTime.UtcNow - quietSince > TimeSpan.FromMilliseconds(100)
+                            && !Xamarin.Forms.Platform.Android.Platform.Render(VisiblePage()))
                             return;
                     }
                 }

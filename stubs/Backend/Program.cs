@@ -12,7 +12,8 @@ builder.Logging.ClearProviders();
 var cert = MakeCertificate();
 File.WriteAllText(builder.Configuration["cert"] ?? Environment.GetEnvironmentVariable("BRIREDOR_CERT_FILE") ?? Path.Combine(Path.GetTempPath(), "briredor-backend.pem"), cert.ExportCertificatePem());
 builder.WebHost.ConfigureKestrel(k => k.ConfigureHttpsDefaults(h => h.ServerCertificate = cert));
-if (builder.Configuration["urls"] == null) builder.WebHost.UseUrls("https://127.0.0.1:0");
+// A second loopback address (with a port of its own) is one more host name for one more environment.
+builder.WebHost.UseUrls((builder.Configuration["urls"] ?? "https://127.0.0.1:0") + ";https://127.0.0.2:0");
 builder.Services.ConfigureHttpJsonOptions(o => o.SerializerOptions.DefaultIgnoreCondition = JsonIgnoreCondition.WhenWritingNull);
 var store = Store.Load(builder.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
 var defaultAvatar = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==");
@@ -37,6 +38,7 @@ static string Str(JsonNode n, string key) => (n as JsonObject)?[key] is JsonValu
 static bool Eq(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 User Me(HttpContext c) => (User)c.Items["me"];
 string Role(HttpContext c) => c.Request.Query["role"];
+string HostOf(HttpContext c, Env e) => $"{e.Host}:{app.Urls.Select(u => new Uri(u)).FirstOrDefault(u => u.Host == e.Host)?.Port ?? c.Request.Host.Port}";
 Env EnvOf(HttpContext c) => store.Environments.FirstOrDefault(e => e.Host == c.Request.Host.Host) ?? store.Environments[0];
 string Avatar(HttpContext c, string id) => $"https://{c.Request.Host}/avatars/{id}";
 object Contact(HttpContext c, string idOrEmail) => store.Users.FirstOrDefault(u => u.Id == idOrEmail) is User u
@@ -86,11 +88,10 @@ IResult Created(string id) => Results.Json(new { id }, statusCode: 201);
 app.MapPost("/user/hosts", (HttpContext c) =>
 {
     var email = Str(Body(c), "email");
-    var port = c.Request.Host.Port;
     return Results.Json(store.Environments.Where(e => store.Users.Any(u => u.Env == e.Key && Eq(u.Email, email))).Select(e => new
     {
-        status = "active", prefix = e.Prefix, organization = e.Organization, host = $"{e.Host}:{port}", environment = e.Environment,
-        authentication = new { password = e.Password, sso = e.SsoProvider == null ? null : new { provider = e.SsoProvider, url = $"https://{e.Host}:{port}/sso/authorize?email={Uri.EscapeDataString(email)}" } }
+        status = "active", prefix = e.Prefix, organization = e.Organization, host = HostOf(c, e), environment = e.Environment,
+        authentication = new { password = e.Password, sso = e.SsoProvider == null ? null : new { provider = e.SsoProvider, url = $"https://{HostOf(c, e)}/sso/authorize?email={Uri.EscapeDataString(email)}" } }
     }));
 });
 
@@ -114,7 +115,14 @@ app.MapPost("/api/two-factor-auth/validate", (HttpContext c) =>
     return SignIn(c, store.Users.First(u => u.Id == id));
 });
 
-app.MapPost("/api/1.0.0/password-reset", () => Results.Json(new { }));
+// Password reset: the environment mails a user it knows (the mail is logged); any other e-mail is refused.
+app.MapPost("/api/1.0.0/password-reset", (HttpContext c) =>
+{
+    var u = store.Users.FirstOrDefault(x => x.Env == EnvOf(c).Key && Eq(x.Email, Str(Body(c), "email")));
+    if (u == null) return Results.Json(new { error = "unknown e-mail" }, statusCode: 422);
+    Console.WriteLine($"mail to {u.Email} (language {Str(Body(c), "languageId")}): a link to reset your password");
+    return Results.Json(new { });
+});
 
 app.MapGet("/avatars/{id}", (string id) =>
 {
@@ -370,6 +378,7 @@ static X509Certificate2 MakeCertificate()
     var request = new CertificateRequest("CN=BrireDor backend stand-in", ECDsa.Create(ECCurve.NamedCurves.nistP256), HashAlgorithmName.SHA256);
     var names = new SubjectAlternativeNameBuilder();
     names.AddIpAddress(IPAddress.Loopback);
+    names.AddIpAddress(IPAddress.Parse("127.0.0.2"));
     names.AddDnsName("localhost");
     request.CertificateExtensions.Add(names.Build());
     request.CertificateExtensions.Add(new X509EnhancedKeyUsageExtension(new OidCollection { new Oid("1.3.6.1.5.5.7.3.1") }, false));

@@ -66,6 +66,38 @@ namespace BrireDor.Tests
         }
 
         [Fact]
+        public void SsoLoginTakesTheSessionCookieFromTheSignInPage()
+        {
+            using var session = new PhoneSession();
+            backend.Received();
+
+            var onboarding = session.Run("type EntryEmail anna@acme.test", "tap NextButton", "row EnvironMentListView 1", "tap ButtonMicrosoftLoginLayout");
+            Assert.Contains("page: OnBoardingPage", onboarding);
+            Assert.Contains("page: FeedbackOverview", session.Run("tap CancelButton"));
+
+            Assert.Equal("Anna Jansen", Models.Profile.Current().Name);
+            var received = backend.Received();
+            Assert.Contains(received, l => l.StartsWith("GET localhost:") && l.Contains("/sso/authorize?email=anna%40acme.test"));
+            Assert.Contains(received, l => l.StartsWith("GET localhost:") && l.Contains("/api/1.0.0/profile"));
+        }
+
+        [Fact]
+        public void PasswordResetForAnUnknownEmailFails()
+        {
+            using var session = new PhoneSession();
+            session.Run("type EntryEmail anna@acme.test", "tap NextButton", "row EnvironMentListView 0", "tap ButtonForgotPassword");
+            backend.Received();
+
+            var screen = session.Run("type EntryEmail nobody@acme.test", "tap ButtonResetPassword");
+
+            Assert.Contains("page: PasswordReset", screen);
+            Assert.Contains("banner: " + T("ErrorMessagePasswordResetFailed"), screen);
+            var received = backend.Received();
+            Assert.Contains(received, l => l.Contains("/api/1.0.0/password-reset {\"email\":\"nobody@acme.test\""));
+            Assert.DoesNotContain(received, l => l.StartsWith("mail to"));
+        }
+
+        [Fact]
         public void CallWithExpiredSessionLogsOut()
         {
             using var session = new PhoneSession();
