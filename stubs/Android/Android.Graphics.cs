@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Graphics and Android.Graphics.Drawables: plain holders, nothing is drawn.
+// Stand-in for Mono.Android's Android.Graphics and Android.Graphics.Drawables: plain holders; a canvas keeps only the texts drawn on it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -180,6 +180,7 @@ namespace Android.Graphics
 
     public partial class Paint : Java.Lang.Object
     {
+        public float TextSize { get; set; }
     }
 
     public partial class Rect : Java.Lang.Object
@@ -206,9 +207,24 @@ namespace Android.Graphics
 
     public partial class Canvas : Java.Lang.Object
     {
+        readonly Stack<(float X, float Y)> saved = new Stack<(float X, float Y)>();
+        float x, y;
+
         public Canvas() { }
         public Canvas(Bitmap bitmap) { }
 
+        // Stand-in: the texts drawn, each at its baseline's start from the canvas's top left, with its size.
+        internal List<(float X, float Y, float Size, string Text)> Texts { get; } = new List<(float X, float Y, float Size, string Text)>();
+
+        public int Save()
+        {
+            saved.Push((x, y));
+            return saved.Count;
+        }
+
+        public void Restore() => (x, y) = saved.Pop();
+        public void Translate(float dx, float dy) { x += dx; y += dy; }
+        public void DrawText(string text, float x, float y, Paint paint) => Texts.Add((this.x + x, this.y + y, paint.TextSize, text));
         public bool ClipPath(Path path) => true;
         public void DrawBitmap(Bitmap bitmap, Rect src, Rect dst, Paint paint) { }
     }

@@ -1,4 +1,5 @@
-// Stand-in for Mono.Android's Android.Print, Android.Print.Pdf and Android.Graphics.Pdf: writes a real PDF of blank pages.
+// Stand-in for Mono.Android's Android.Print, Android.Print.Pdf and Android.Graphics.Pdf: writes a real PDF of the texts drawn on its pages.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -39,11 +40,18 @@ namespace Android.Graphics.Pdf
             }
             var kids = new StringBuilder();
             for (var i = 0; i < pages.Count; i++)
-                kids.Append($"{3 + i} 0 R ");
+                kids.Append($"{4 + 2 * i} 0 R ");
             Add("<< /Type /Catalog /Pages 2 0 R >>");
             Add($"<< /Type /Pages /Kids [{kids.ToString().TrimEnd()}] /Count {pages.Count} >>");
+            Add("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica /Encoding /WinAnsiEncoding >>");
             foreach (var page in pages)
-                Add($"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {page.Width} {page.Height}] /Resources << >> >>");
+            {
+                Add($"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 {page.Width} {page.Height}] /Resources << /Font << /F1 3 0 R >> >> /Contents {offsets.Count + 2} 0 R >>");
+                var content = new StringBuilder();
+                foreach (var (x, y, size, text) in page.Canvas.Texts)
+                    content.Append(FormattableString.Invariant($"BT /F1 {size} Tf {x} {page.Height - y} Td ({Escape(text)}) Tj ET\n"));
+                Add($"<< /Length {content.Length} >>\nstream\n{content}endstream");
+            }
             var xref = pdf.Length;
             pdf.Append($"xref\n0 {offsets.Count + 1}\n0000000000 65535 f \n");
             foreach (var offset in offsets)
@@ -54,6 +62,20 @@ namespace Android.Graphics.Pdf
         }
 
         public void Close() => pages.Clear();
+
+        // A PDF string of Latin-1 text (as WinAnsi has it), other characters as "?".
+        static string Escape(string text)
+        {
+            var escaped = new StringBuilder();
+            foreach (var c in text)
+                if (c == '(' || c == ')' || c == '\\')
+                    escaped.Append('\\').Append(c);
+                else if (c >= ' ' && c <= '~')
+                    escaped.Append(c);
+                else
+                    escaped.Append(c <= 255 ? "\\" + Convert.ToString(c, 8).PadLeft(3, '0') : "?");
+            return escaped.ToString();
+        }
     }
 }
 

@@ -79,6 +79,8 @@ namespace Android.Views
         public bool ClipToOutline { get; set; }
         public OverScrollMode OverScrollMode { get; set; }
         public bool VerticalScrollBarEnabled { get; set; } = true;
+        public int Left { get; private set; }
+        public int Top { get; private set; }
         public int Width { get; private set; }
         public int Height { get; private set; }
 
@@ -91,9 +93,14 @@ namespace Android.Views
 
         public virtual void Layout(int l, int t, int r, int b)
         {
+            Left = l;
+            Top = t;
             Width = r - l;
             Height = b - t;
         }
+
+        // Stand-in: the height the view takes at this width when its height wraps its content.
+        internal virtual int ContentHeight(int width) => 0;
 
         public virtual void Draw(Canvas canvas) { }
 
@@ -134,14 +141,45 @@ namespace Android.Views
             child.Parent = this;
         }
 
+        // Stand-in: a FrameLayout lays its children over each other, other groups one below the other (a RelativeLayout's
+        // rules and a horizontal row are not read); a gone child takes no place.
         public override void Layout(int l, int t, int r, int b)
         {
             base.Layout(l, t, r, b);
-            foreach (var child in children)
-                child.Layout(0, 0, Size(child.LayoutParameters?.Width, r - l), Size(child.LayoutParameters?.Height, b - t));
+            var top = 0;
+            foreach (var child in children.Where(c => c.Visibility != ViewStates.Gone))
+            {
+                var width = Size(child.LayoutParameters?.Width, r - l);
+                var height = HeightOf(child, width, b - t);
+                child.Layout(0, top, width, top + height);
+                if (!(this is Android.Widget.FrameLayout))
+                    top += height;
+            }
         }
 
+        internal override int ContentHeight(int width)
+        {
+            var heights = children.Where(c => c.Visibility != ViewStates.Gone).Select(c => HeightOf(c, Size(c.LayoutParameters?.Width, width), 0)).DefaultIfEmpty(0);
+            return this is Android.Widget.FrameLayout ? heights.Max() : heights.Sum();
+        }
+
+        static int HeightOf(View child, int width, int parent) =>
+            child.LayoutParameters?.Height == LayoutParams.WrapContent ? child.ContentHeight(width) : Size(child.LayoutParameters?.Height, parent);
+
         static int Size(int? requested, int parent) => requested == null || requested < 0 ? parent : Math.Min(requested.Value, parent);
+
+        // Draws the visible children, each at its laid-out place.
+        public override void Draw(Canvas canvas)
+        {
+            base.Draw(canvas);
+            foreach (var child in children.Where(c => c.Visibility == ViewStates.Visible))
+            {
+                canvas.Save();
+                canvas.Translate(child.Left, child.Top);
+                child.Draw(canvas);
+                canvas.Restore();
+            }
+        }
 
         internal override View FindViewTraversal(int id) =>
             base.FindViewTraversal(id) ?? children.Select(c => c.FindViewTraversal(id)).FirstOrDefault(v => v != null);

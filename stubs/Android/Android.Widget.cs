@@ -36,6 +36,42 @@ namespace Android.Widget
         public void SetTypeface(Typeface tf, TypefaceStyle style) { }
         public void SetMaxLines(int maxLines) { }
 
+        // Stand-in: the default text size (14sp); an average glyph is taken as half of it wide, a line as 1.2 times it high.
+        float TextSize => 14 * Resources.App.DisplayMetrics.Density;
+
+        // The text's lines, its words wrapped to the width.
+        System.Collections.Generic.List<string> Lines(int width)
+        {
+            var perLine = width > 0 ? System.Math.Max(1, (int)(width / (TextSize / 2))) : int.MaxValue;
+            var lines = new System.Collections.Generic.List<string>();
+            foreach (var paragraph in Text.Split('\n'))
+            {
+                var line = "";
+                foreach (var word in paragraph.Split(' '))
+                    if (line.Length > 0 && line.Length + 1 + word.Length > perLine)
+                    {
+                        lines.Add(line);
+                        line = word;
+                    }
+                    else
+                        line = line.Length > 0 ? line + " " + word : word;
+                lines.Add(line);
+            }
+            return lines;
+        }
+
+        internal override int ContentHeight(int width) => (int)System.Math.Ceiling(Lines(width).Count * 1.2f * TextSize);
+
+        // Draws its text line by line from its top left.
+        public override void Draw(Canvas canvas)
+        {
+            var paint = new Paint { TextSize = TextSize };
+            var lines = Lines(Width);
+            for (var i = 0; i < lines.Count; i++)
+                if (lines[i].Length > 0)
+                    canvas.DrawText(lines[i], 0, (i * 1.2f + 1) * TextSize, paint);
+        }
+
         internal override void Apply(XElement element)
         {
             base.Apply(element);

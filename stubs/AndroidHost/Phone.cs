@@ -14,6 +14,7 @@ using BrireDor.Droid;
 using BrireDor.Droid.Helpers;
 using Firebase.Messaging;
 using Plugin.Connectivity;
+using Plugin.Media;
 using Xamarin.Auth;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -62,10 +63,12 @@ namespace AndroidHost
                 case null: return "";
                 case "show": return Show();
                 case "type": return Type(Arg(1), parts.Length > 2 ? parts[2] : "");
-                case "tap": return Tap(Arg(1));
+                case "tap": return parts.Length > 2 ? Tap(Arg(1), int.Parse(Arg(2).Split(' ', 2)[0]), Arg(2).Split(' ', 2).Last()) : Tap(Arg(1));
                 case "row": return Row(Arg(1), int.Parse(Arg(2)));
                 case "answer": return Answer(line.Trim().Substring(6).Trim());
                 case "menu": return Menu(Arg(1), int.Parse(Arg(2).Split(' ', 2)[0]), Arg(2).Split(' ', 2).Last());
+                case "refresh": return Refresh(Arg(1));
+                case "photo": return Photo(line.Trim().Substring(5).Trim());
                 case "back": return Back();
                 case "push": return Push(line.Trim().Substring(4).Trim());
                 case "notification": return Notification(int.Parse(Arg(1)));
@@ -91,25 +94,17 @@ namespace AndroidHost
                 var fields = Fields(page);
                 foreach (var (name, element) in Named(page))
                 {
-                    screen.Append($"  {name}: {element.GetType().Name}");
-                    var text = TextOf(element);
-                    if (text == null && !(element is ListView || element is CarouselView) && !Tree(element).Any(d => fields.ContainsKey(d) || d.StyleId != null) && Texts(element).Any())
-                        text = string.Join(" | ", Texts(element));
-                    if (text != null)
-                        screen.Append($" \"{text}\"");
-                    if (element is InputView input && string.IsNullOrEmpty(input.Text) && input.Placeholder != null)
-                        screen.Append($" (placeholder \"{input.Placeholder}\")");
-                    if (!IsShown(element))
-                        screen.Append(" (hidden)");
-                    else if (element is VisualElement v && !v.IsEnabled)
-                        screen.Append(" (disabled)");
-                    screen.AppendLine();
+                    screen.AppendLine("  " + Line(name, element, fields));
                     if (element is ListView || element is CarouselView)
                     {
                         var rows = Rows(element);
                         for (var i = 0; i < rows.Count; i++)
+                        {
                             screen.AppendLine($"    [{i}] {string.Join(" | ", Texts(rows[i].View))}" +
                                 (rows[i].View is Cell cell && cell.ContextActions.Count > 0 ? $" (menu: {string.Join(", ", cell.ContextActions.Select(m => m.Text))})" : ""));
+                            foreach (var (tappableName, tappable) in Tappables(rows[i].View))
+                                screen.AppendLine("        " + Line(tappableName, tappable, fields));
+                        }
                     }
                 }
                 if (page?.GetType().GetProperty("BannerVisible")?.GetValue(page) is true)
@@ -137,9 +132,15 @@ namespace AndroidHost
             input.Text = text;
         });
 
-        public string Tap(string name) => Run(() =>
+        public string Tap(string name) => Run(() => Touch(Find(name), name));
+
+        // Taps a button or tappable view inside a list row, named as `show` lists it under the row.
+        public string Tap(string name, int index, string element) => Run(() =>
+            Touch(Tappables(Rows(Find(name))[index].View).FirstOrDefault(t => t.Name == element).Element
+                ?? throw new InvalidOperationException($"no {element} in row {index} of {name}"), element));
+
+        static void Touch(Element element, string name)
         {
-            var element = Find(name);
             if (!IsShown(element) || element is VisualElement v && !v.IsEnabled)
                 throw new InvalidOperationException(name + " is hidden or disabled");
             if (element is Button button)
@@ -159,7 +160,7 @@ namespace AndroidHost
                     return;
                 }
             throw new InvalidOperationException(name + " does not react to a tap");
-        });
+        }
 
         public string Row(string name, int index) => Run(() =>
         {
@@ -174,6 +175,19 @@ namespace AndroidHost
         // Long-presses a list row and picks its context action with that text.
         public string Menu(string name, int index, string text) => Run(() =>
             ((Cell)Rows(Find(name))[index].View).ContextActions.First(m => m.Text == text).Activate());
+
+        // Pulls a list down to refresh it, as a finger does on a phone.
+        public string Refresh(string name) => Run(() =>
+        {
+            var list = Find(name) as ListView ?? throw new InvalidOperationException(name + " is no list");
+            if (!list.IsPullToRefreshEnabled)
+                throw new InvalidOperationException(name + " cannot be pulled to refresh");
+            list.SendRefreshing();
+        });
+
+        // Puts a picture file in the phone's camera and gallery: the next photo taken or picked is a copy of it.
+        public string Photo(string file) => Run(() =>
+            CrossMedia.PhotoPath = System.IO.File.Exists(file) ? System.IO.Path.GetFullPath(file) : throw new System.IO.FileNotFoundException("no file " + file));
 
         // Answers the open alert, action sheet or prompt; on a web page, loads the given address (e.g. the sign-in page or
         // its redirect), following the server's redirects up to the app's redirect address.
@@ -303,9 +317,40 @@ namespace AndroidHost
         {
             var fields = Fields(page);
             var counts = new Dictionary<string, int>();
-            string ByType(string type) => (counts[type] = counts.GetValueOrDefault(type) + 1) == 1 ? type : type + counts[type];
             return Tree(page).Select(e => (fields.TryGetValue(e, out var name) ? name : e.StyleId ??
-                (e is InputView || e is Slider || e is View v && v.GestureRecognizers.Count > 0 ? ByType(e.GetType().Name) : null), e)).Where(n => n.Item1 != null).ToList();
+                (e is InputView || e is Slider || e is View v && v.GestureRecognizers.Count > 0 ? ByType(counts, e.GetType().Name) : null), e)).Where(n => n.Item1 != null).ToList();
+        }
+
+        // The buttons and tappable views inside a list row: by x:Name, else by type (numbered from the second on).
+        static List<(string Name, Element Element)> Tappables(Element row)
+        {
+            var counts = new Dictionary<string, int>();
+            return Tree(row).Where(e => e is Button || e is View v && v.GestureRecognizers.Count > 0).Select(e => (e.StyleId ?? ByType(counts, e.GetType().Name), e)).ToList();
+        }
+
+        static string ByType(Dictionary<string, int> counts, string type) => (counts[type] = counts.GetValueOrDefault(type) + 1) == 1 ? type : type + counts[type];
+
+        // An element as `show` prints it: name, type, pictures, text, placeholder and state; an element without named parts
+        // shows the pictures and texts inside it.
+        static string Line(string name, Element element, Dictionary<Element, string> fields)
+        {
+            var line = new StringBuilder($"{name}: {element.GetType().Name}");
+            var whole = !(element is ListView || element is CarouselView) && !Tree(element).Any(d => fields.ContainsKey(d) || d.StyleId != null);
+            var pictures = SourceOf(element) is string source ? new[] { source } : whole ? Shown(element).Select(SourceOf).Where(s => s != null).ToArray() : new string[0];
+            if (pictures.Length > 0)
+                line.Append($" [{string.Join(", ", pictures)}]");
+            var text = TextOf(element);
+            if (text == null && whole && Texts(element).Any())
+                text = string.Join(" | ", Texts(element));
+            if (text != null)
+                line.Append($" \"{text}\"");
+            if (element is InputView input && string.IsNullOrEmpty(input.Text) && input.Placeholder != null)
+                line.Append($" (placeholder \"{input.Placeholder}\")");
+            if (!IsShown(element))
+                line.Append(" (hidden)");
+            else if (element is VisualElement v && !v.IsEnabled)
+                line.Append(" (disabled)");
+            return line.ToString();
         }
 
         static Dictionary<Element, string> Fields(Page page)
@@ -352,8 +397,18 @@ namespace AndroidHost
             _ => null,
         };
 
-        static IEnumerable<string> Texts(Element element) => element == null ? Enumerable.Empty<string>() :
-            new[] { element }.Concat(Tree(element)).Where(IsShown).Select(TextOf).Where(t => !string.IsNullOrEmpty(t));
+        // A picture's file or resource name, its address when it comes from the web, "stream" when made in memory.
+        static string SourceOf(Element element) => ((element as Image)?.Source ?? (element as Button)?.Image) switch
+        {
+            null => null,
+            FileImageSource file => string.IsNullOrEmpty(file.File) ? null : file.File,
+            UriImageSource uri => uri.Uri?.ToString(),
+            _ => "stream",
+        };
+
+        static IEnumerable<Element> Shown(Element element) => element == null ? Enumerable.Empty<Element>() : new[] { element }.Concat(Tree(element)).Where(IsShown);
+
+        static IEnumerable<string> Texts(Element element) => Shown(element).Select(TextOf).Where(t => !string.IsNullOrEmpty(t));
 
         static bool IsShown(Element element)
         {

@@ -10,14 +10,23 @@ namespace Plugin.Media
     {
         public static IMedia Current { get; } = new MediaImplementation();
 
-        // Stand-in: the file the device stand-in's camera or gallery hands over next; null means the user cancelled.
+        // Stand-in: the picture in the device stand-in's camera and gallery; null means the user cancelled.
         public static string PhotoPath { get; set; }
     }
 
     partial class MediaImplementation : IMedia
     {
-        static Task<MediaFile> Photo() =>
-            Task.FromResult(CrossMedia.PhotoPath == null ? null : new MediaFile(CrossMedia.PhotoPath, () => File.OpenRead(CrossMedia.PhotoPath)));
+        // A copy of the picture in the phone's pictures folder, as the plug-in hands over a file of its own.
+        static Task<MediaFile> Photo()
+        {
+            if (CrossMedia.PhotoPath == null)
+                return Task.FromResult<MediaFile>(null);
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "android-device", "Pictures");
+            Directory.CreateDirectory(folder);
+            var path = Path.Combine(folder, "IMG_" + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension(CrossMedia.PhotoPath));
+            File.Copy(CrossMedia.PhotoPath, path);
+            return Task.FromResult(new MediaFile(path, () => File.OpenRead(path)));
+        }
 
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Photo();
         public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null) => Photo();

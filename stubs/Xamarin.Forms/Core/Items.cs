@@ -242,6 +242,13 @@ namespace Xamarin.Forms
             ItemTapped?.Invoke(this, new ItemTappedEventArgs(group, item));
         }
 
+        // Stand-in: the user pulls the list down, as the renderer reports it: the list refreshes and runs its refresh command.
+        public void SendRefreshing()
+        {
+            IsRefreshing = true;
+            if (RefreshCommand?.CanExecute(null) == true) RefreshCommand.Execute(null);
+        }
+
         public void BeginRefresh() => IsRefreshing = true;
         public void EndRefresh() => IsRefreshing = false;
         public void ScrollTo(object item, ScrollToPosition position, bool animated) { }
