@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
 using Android.Content.Res;
@@ -37,65 +36,6 @@ namespace Android.Graphics
         public int ByteCount => Width * Height * 4;
 
         public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height);
-
-        public enum CompressFormat
-        {
-            Jpeg,
-            Png,
-            Webp,
-        }
-
-        // Writes the bitmap as a PNG of its size; nothing is drawn, so its pixels are transparent.
-        public bool Compress(CompressFormat format, int quality, Stream stream)
-        {
-            var pixels = new MemoryStream();
-            using (var deflate = new DeflateStream(pixels, CompressionLevel.Fastest, true))
-            {
-                var row = new byte[1 + Width * 4];
-                for (var y = 0; y < Height; y++)
-                    deflate.Write(row, 0, row.Length);
-            }
-            var header = new byte[13];
-            BigEndian(header, 0, (uint)Width);
-            BigEndian(header, 4, (uint)Height);
-            header[8] = 8;
-            header[9] = 6;
-            var zlib = new MemoryStream();
-            zlib.WriteByte(0x78);
-            zlib.WriteByte(0x01);
-            pixels.WriteTo(zlib);
-            var adler = new byte[4];
-            BigEndian(adler, 0, (uint)((long)Height * (1 + Width * 4) % 65521) << 16 | 1);
-            zlib.Write(adler, 0, 4);
-            stream.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 }, 0, 8);
-            Chunk(stream, "IHDR", header);
-            Chunk(stream, "IDAT", zlib.ToArray());
-            Chunk(stream, "IEND", new byte[0]);
-            return true;
-        }
-
-        static void BigEndian(byte[] buffer, int offset, uint value)
-        {
-            for (var i = 0; i < 4; i++)
-                buffer[offset + i] = (byte)(value >> (24 - 8 * i));
-        }
-
-        static void Chunk(Stream stream, string type, byte[] data)
-        {
-            var bytes = new byte[12 + data.Length];
-            BigEndian(bytes, 0, (uint)data.Length);
-            System.Text.Encoding.ASCII.GetBytes(type, 0, 4, bytes, 4);
-            Array.Copy(data, 0, bytes, 8, data.Length);
-            var crc = 0xFFFFFFFFu;
-            for (var i = 4; i < 8 + data.Length; i++)
-            {
-                crc ^= bytes[i];
-                for (var k = 0; k < 8; k++)
-                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
-            }
-            BigEndian(bytes, 8 + data.Length, ~crc);
-            stream.Write(bytes, 0, bytes.Length);
-        }
     }
 
     // Decodes only the image size (PNG, JPEG, GIF headers), as a plain holder needs nothing more.

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using AndroidHost;
 using Xunit;
@@ -67,6 +68,9 @@ namespace BrireDor.Tests
         internal static void UseDeviceFolder() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
 
         public Phone Phone { get; } = new Phone(Folder);
+
+        // The app's text for a key, in the app's language.
+        public static string T(string key) => (string)typeof(App).Assembly.GetType("BrireDor.Translations.Translations").GetProperty(key, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         // Runs the commands and returns what they printed, then the screen.
         public string Run(params string[] commands) => string.Concat(commands.Select(Phone.Execute)) + Phone.Show();

@@ -1,5 +1,5 @@
-using System.Reflection;
 using Xunit;
+using static BrireDor.Tests.PhoneSession;
 
 namespace BrireDor.Tests
 {
@@ -9,9 +9,6 @@ namespace BrireDor.Tests
         readonly Backend backend;
 
         public ComplimentsAndPortfolioTests(Backend backend) => this.backend = backend;
-
-        // The app's text for a key, in the app's language.
-        static string T(string key) => (string)typeof(App).Assembly.GetType("BrireDor.Translations.Translations").GetProperty(key, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         [Fact]
         public void ComplimentsTabListsReceivedComplimentsAndGivenFeedback()

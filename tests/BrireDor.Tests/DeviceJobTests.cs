@@ -2,9 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
+using static BrireDor.Tests.PhoneSession;
 
 namespace BrireDor.Tests
 {
@@ -16,8 +16,6 @@ namespace BrireDor.Tests
         readonly Backend backend;
 
         public DeviceJobTests(Backend backend) => this.backend = backend;
-
-        static string T(string key) => (string)typeof(App).Assembly.GetType("BrireDor.Translations.Translations").GetProperty(key, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         static PhoneSession AnnaOnOverview()
         {

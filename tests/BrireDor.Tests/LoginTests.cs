@@ -1,7 +1,7 @@
 using System.Net;
-using System.Reflection;
 using BrireDor.Storage;
 using Xunit;
+using static BrireDor.Tests.PhoneSession;
 
 namespace BrireDor.Tests
 {
@@ -11,9 +11,6 @@ namespace BrireDor.Tests
         readonly Backend backend;
 
         public LoginTests(Backend backend) => this.backend = backend;
-
-        // The app's text for a key, in the app's language.
-        static string T(string key) => (string)typeof(App).Assembly.GetType("BrireDor.Translations.Translations").GetProperty(key, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 
         [Fact]
         public void LoginThroughEnvironmentChoiceAndOnboardingShowsReceivedItems()
