@@ -21,9 +21,7 @@ namespace Plugin.Media
         {
             if (CrossMedia.PhotoPath == null)
                 return Task.FromResult<MediaFile>(null);
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "android-device", "Pictures");
-            Directory.CreateDirectory(folder);
-            var path = Path.Combine(folder, "IMG_" + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension(CrossMedia.PhotoPath));
+            var path = Path.Combine(Plugins.DeviceFolder.Of("Pictures"), "IMG_" + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension(CrossMedia.PhotoPath));
             File.Copy(CrossMedia.PhotoPath, path);
             return Task.FromResult(new MediaFile(path, () => File.OpenRead(path)));
         }

@@ -41,15 +41,7 @@ namespace Xamarin.Auth
     {
         static readonly object Gate = new object();
 
-        static string FilePath
-        {
-            get
-            {
-                var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "android-device", "files");
-                Directory.CreateDirectory(folder);
-                return Path.Combine(folder, "Xamarin.Auth.Accounts.xml");
-            }
-        }
+        static string FilePath => Path.Combine(Plugins.DeviceFolder.Of("files"), "Xamarin.Auth.Accounts.xml");
 
         static XElement Load() => File.Exists(FilePath) ? XElement.Load(FilePath) : new XElement("accounts");
 
