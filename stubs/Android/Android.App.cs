@@ -157,11 +157,25 @@ namespace Android.App
             Intent = intent;
         }
 
-        // Stand-in: the intent it will start.
-        public Intent Intent { get; }
+        static readonly Dictionary<(Type, string, int), PendingIntent> made = new Dictionary<(Type, string, int), PendingIntent>();
 
-        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) =>
-            new PendingIntent(context, intent);
+        // Stand-in: the intent it will start.
+        public Intent Intent { get; private set; }
+
+        // As on Android: the same activity (or action) and request code give the same pending intent, and UpdateCurrent
+        // gives it the new intent's extras.
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            lock (made)
+            {
+                var key = (intent.ComponentType, intent.Action, requestCode);
+                if (!made.TryGetValue(key, out var pending))
+                    made[key] = pending = new PendingIntent(context, intent);
+                else if (flags.HasFlag(PendingIntentFlags.UpdateCurrent))
+                    pending.Intent = intent;
+                return pending;
+            }
+        }
 
         public void Send() => context.StartActivity(Intent);
     }

@@ -14,6 +14,7 @@ namespace Android.Content
     public partial class Context : Java.Lang.Object
     {
         public const string NotificationService = "notification";
+        public const string InputMethodService = "input_method";
 
         // Stand-in: the assembly that holds the app's Resource class and embedded resources (the one that defines the activity).
         internal static Assembly AppAssembly;
@@ -46,6 +47,8 @@ namespace Android.Content
         {
             if (name == NotificationService)
                 return notificationManager ?? (notificationManager = new Android.App.NotificationManager());
+            if (name == InputMethodService)
+                return new Android.Views.InputMethods.InputMethodManager();
             return null;
         }
 

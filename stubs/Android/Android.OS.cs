@@ -11,6 +11,10 @@ namespace Android.OS
         public bool GetBoolean(string key, bool defaultValue = false) => Values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
     }
 
+    public partial interface IBinder
+    {
+    }
+
     public enum BuildVersionCodes
     {
         O = 26,

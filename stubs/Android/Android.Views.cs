@@ -44,7 +44,9 @@ namespace Android.Views
 
     public partial class Window : Java.Lang.Object
     {
-        public Window(Context context) { }
+        public Window(Context context) { DecorView = new View(context); }
+
+        public View DecorView { get; }
 
         public void AddFlags(WindowManagerFlags flags) { }
         public void ClearFlags(WindowManagerFlags flags) { }
@@ -81,6 +83,8 @@ namespace Android.Views
         public int Top { get; private set; }
         public int Width { get; private set; }
         public int Height { get; private set; }
+        // Stand-in: no window server, so no token.
+        public Android.OS.IBinder WindowToken => null;
 
         public void SetBackground(Drawable background) => Background = background;
         public void SetBackgroundResource(int resid) => Background = Drawable.Load(resid);

@@ -1,4 +1,5 @@
-// Stand-in for Mono.Android namespaces the app only imports (Android.Media, Android.Nfc, Android.Telephony, Android.Views.Accessibility).
+// Stand-in for Mono.Android namespaces the app only imports (Android.Media, Android.Nfc, Android.Telephony, Android.Views.Accessibility),
+// and the keyboard's Android.Views.InputMethods: the device stand-in has no soft keyboard, so there is none to hide.
 namespace Android.Media
 {
     public partial class RingtoneManager : Java.Lang.Object
@@ -24,5 +25,18 @@ namespace Android.Views.Accessibility
 {
     public partial class AccessibilityManager : Java.Lang.Object
     {
+    }
+}
+
+namespace Android.Views.InputMethods
+{
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+    }
+
+    public partial class InputMethodManager : Java.Lang.Object
+    {
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => false;
     }
 }

@@ -16,17 +16,22 @@ namespace Plugin.Media
 
     partial class MediaImplementation : IMedia
     {
-        // A copy of the picture in the phone's pictures folder, as the plug-in hands over a file of its own.
-        static Task<MediaFile> Photo()
+        // A copy of the picture in the phone's pictures folder, as the plug-in hands over a file of its own: a photo taken is
+        // stored under the directory and name the options give, numbered when that name is taken.
+        static Task<MediaFile> Photo(string directory = "", string name = null)
         {
             if (CrossMedia.PhotoPath == null)
                 return Task.FromResult<MediaFile>(null);
-            var path = Path.Combine(Plugins.DeviceFolder.Of("Pictures"), "IMG_" + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension(CrossMedia.PhotoPath));
+            name = name ?? "IMG_" + Guid.NewGuid().ToString("N").Substring(0, 8) + Path.GetExtension(CrossMedia.PhotoPath);
+            var folder = Plugins.DeviceFolder.Of(Path.Combine("Pictures", directory));
+            var path = Path.Combine(folder, name);
+            for (var i = 1; File.Exists(path); i++)
+                path = Path.Combine(folder, Path.GetFileNameWithoutExtension(name) + "_" + i + Path.GetExtension(name));
             File.Copy(CrossMedia.PhotoPath, path);
             return Task.FromResult(new MediaFile(path, () => File.OpenRead(path)));
         }
 
-        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Photo();
+        public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options) => Photo(options.Directory ?? "", options.Name);
         public Task<MediaFile> PickPhotoAsync(PickMediaOptions options = null) => Photo();
     }
 }

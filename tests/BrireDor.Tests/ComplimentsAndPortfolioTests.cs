@@ -31,7 +31,7 @@ namespace BrireDor.Tests
         }
 
         [Fact]
-        public void CreatePdfWithAnEmptyTitleIsRefused()
+        public void CreatePdfWithAnEmptyTitleOrWithoutTheAvatarIsRefused()
         {
             using var session = new PhoneSession();
             session.LogInAsAnna("anna-pass");
@@ -40,6 +40,13 @@ namespace BrireDor.Tests
 
             Assert.Contains($"TitleEditor: ExtendedEditorControl \"\" (placeholder \"{T("Label_YourTitle")}\")", screen);
             Assert.Contains("banner: " + T("ErrorMessagePortfolioTitle"), screen);
+            Assert.Contains("page: PortfolioCreatePage", screen);
+
+            // The avatar that the PDF shows cannot be fetched.
+            Models.Profile.Current().AvatarURI = "https://127.0.0.1:1/avatars/u1";
+            screen = session.Run("type TitleEditor My year", "tap CreatePortfolioButton");
+
+            Assert.Contains("banner: " + T("InternalError"), screen);
             Assert.Contains("page: PortfolioCreatePage", screen);
         }
     }

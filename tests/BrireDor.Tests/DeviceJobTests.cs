@@ -25,8 +25,10 @@ namespace BrireDor.Tests
             return session;
         }
 
+        static readonly byte[] CameraPicture = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAADCAIAAAA7ljmRAAAAEElEQVR4nGP4z8AARww4OQD1MQv1NXv7ggAAAABJRU5ErkJggg==");
+
         // On PortfolioCreatePage: a portfolio of anna's items from January 2026 (the seed's year) on, less the given rows.
-        static string CreatePortfolio(PhoneSession session, string title, params int[] removedRows)
+        static void ChooseItems(PhoneSession session, string title, params int[] removedRows)
         {
             session.Run("type TitleEditor " + title, "tap FromDateLayout");
             for (var year = DateTime.Now.Year; year > 2026; year--)
@@ -34,6 +36,11 @@ namespace BrireDor.Tests
             session.Run("tap Month1");
             foreach (var row in removedRows.OrderByDescending(r => r))
                 session.Run($"menu ReceivedOverviewListView {row} Remove");
+        }
+
+        static string CreatePortfolio(PhoneSession session, string title, params int[] removedRows)
+        {
+            ChooseItems(session, title, removedRows);
             return session.Run("tap CreatePortfolioButton");
         }
 
@@ -68,7 +75,15 @@ namespace BrireDor.Tests
         {
             using var session = AnnaOnOverview();
             session.Run("tap PlusButton", "tap PortfolioImageLayout", "tap CreatePortfolioButton", "type DescriptionEditor What I learned this year.");
-            CreatePortfolio(session, "My year", 2);
+            backend.Received();
+            ChooseItems(session, "My year", 2);
+            Assert.Contains(backend.Received(), l => l.Contains("/ad-hoc-reviews?role=reviewee&from=2026-01-01&to="));
+            // The first item's photo, taken and then gone from the phone before the PDF is made.
+            var camera = Path.Combine(PhoneSession.Folder, "portfolio.png");
+            File.WriteAllBytes(camera, CameraPicture);
+            var preview = session.Run("photo " + camera, "row ReceivedOverviewListView 0", "tap AddImageButton", "answer " + T("Label_TakeaPhoto"));
+            File.Delete(Regex.Match(preview, @"PickedPhoto: Image \[(\S+)\]").Groups[1].Value);
+            session.Run("back", "tap CreatePortfolioButton");
 
             var pdf = File.ReadAllText(Regex.Match(session.Run("row PortfolioListView 0"), @"opened: view (\S+\.pdf)").Groups[1].Value);
             var pages = Regex.Matches(pdf, @"stream\n(.*?)endstream", RegexOptions.Singleline)
@@ -90,7 +105,7 @@ namespace BrireDor.Tests
             using var session = AnnaOnOverview();
             var camera = Path.Combine(PhoneSession.Folder, "camera.png");
             var library = Path.Combine(PhoneSession.Folder, "library.png");
-            File.WriteAllBytes(camera, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAADCAIAAAA7ljmRAAAAEElEQVR4nGP4z8AARww4OQD1MQv1NXv7ggAAAABJRU5ErkJggg=="));
+            File.WriteAllBytes(camera, CameraPicture);
             File.WriteAllBytes(library, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAUAAAAFCAIAAAACDbGyAAAAEElEQVR4nGNgYPiPiijjAwDLrhjoKBPeTQAAAABJRU5ErkJggg=="));
             var avatar = Regex.Match(session.Run("tap StackLayout2"), @"ProfileAvatar: CircleImage \[(\S+)\]").Groups[1].Value;
             backend.Received();

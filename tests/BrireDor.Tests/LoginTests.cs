@@ -1,4 +1,5 @@
 using System.Net;
+using System.Reflection;
 using BrireDor.Storage;
 using Xunit;
 using static BrireDor.Tests.PhoneSession;
@@ -44,6 +45,24 @@ namespace BrireDor.Tests
             var wrong = session.LogInAsAnna("guess");
             Assert.Contains("page: LoginEmailPage", wrong);
             Assert.Contains($"PasswordErrorLabelView: Label \"{T("ErrorMessageLoginInvalidCredentials")}\"\n", wrong);
+            Assert.Null(Models.Profile.Current());
+        }
+
+        [Fact]
+        public void ProfileThatCannotBeFetchedAfterTheLoginIsNotStored()
+        {
+            using var session = new PhoneSession();
+            session.Run("type EntryEmail anna@acme.test", "tap NextButton", "row EnvironMentListView 0", "type EntryPassword anna-pass");
+            var page = ((Xamarin.Forms.NavigationPage)Xamarin.Forms.Application.Current.MainPage).CurrentPage;
+            // The credentials were accepted; then the environment stops answering, before the profile request.
+            var environment = (Models.Environment)page.GetType().GetField("selectedEnvironment", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+            environment.Host = "127.0.0.1:1";
+
+            session.Phone.Run(() => page.GetType().GetMethod("NavigateToHomeScreen", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, null));
+
+            var screen = session.Phone.Show();
+            Assert.Contains("page: LoginEmailPage", screen);
+            Assert.Contains("banner: " + T("InternalError"), screen);
             Assert.Null(Models.Profile.Current());
         }
 

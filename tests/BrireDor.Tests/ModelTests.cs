@@ -80,15 +80,18 @@ namespace BrireDor.Tests
         public void StoredRowsGetTheirContactsAndQuestionnaireBack()
         {
             var request = new Request { Id = "r1", ReviewerEmail = "ann@acme.test", QuestionnaireId = "q1" };
+            var withoutReviewer = new Request { Id = "r2" };
             var message = new Message { Id = "m1", RevieweeEmail = "bob@acme.test" };
             var compliment = new Compliment { Id = "c1", FromContactEmail = "ann@acme.test", ToContactEmail = "bob@acme.test" };
 
             request.PopulateReviewer(Contacts);
+            withoutReviewer.PopulateReviewer(Contacts);
             request.PopulateQuestionnaire(new[] { new Questionnaire { Id = "q1", Name = "360" } });
             message.PopulateReviewee(Contacts);
             compliment.PopulateContacts(Contacts);
 
             Assert.Equal("Ann", request.Reviewer.Name);
+            Assert.Null(withoutReviewer.Reviewer);
             Assert.Equal("360", request.Questionnaire.Name);
             Assert.Equal("Bob", message.Reviewee.Name);
             Assert.Equal("Ann", compliment.FromContact.Name);
@@ -98,11 +101,13 @@ namespace BrireDor.Tests
         [Theory]
         [InlineData("'flowers'", ComplimentType.Flowers)]
         [InlineData("2", ComplimentType.Champagne)]
-        public void ComplimentTypeIsReadFromNameOrNumber(string type, ComplimentType expected)
+        [InlineData("'cake'", ComplimentType.Cake)]
+        public void ComplimentTypeIsReadFromNameOrNumberAndWrittenAsName(string type, ComplimentType expected)
         {
             var compliment = Parse<Compliment>("{'id':'c1','type':" + type + ",'comment':'Great','public':true,'from':{'email':'ann@acme.test'},'to':{'email':'bob@acme.test'}}");
 
             Assert.Equal(expected, compliment.Type);
+            Assert.Equal(expected, Parse<Compliment>("{'type':'" + Compliment.TypeAsString(expected) + "'}").Type);
             Assert.True(compliment.IsPublic);
             Assert.Equal("ann@acme.test", compliment.FromContactEmail);
             Assert.Equal("bob@acme.test", compliment.ToContactEmail);
@@ -115,6 +120,12 @@ namespace BrireDor.Tests
 
             Assert.True(profile.IsPushComplimentEnabled);
             Assert.False(profile.IsPushReviewsEnabled);
+        }
+
+        [Fact]
+        public void AppLinkWithoutQueryNamesItsItem()
+        {
+            Assert.Equal("c1", JObject.Parse(BrireDor.Helpers.GlobalHelpers.UrlData("https://acme.test/app/compliments/c1")).Value<string>("UniqueID"));
         }
 
         [Fact]
@@ -134,6 +145,7 @@ namespace BrireDor.Tests
             "{'type':'text_input','lines':3,'value':'Fine'}," +
             "{'type':5,'lines':1}," +
             "{'type':9}," +
+            "{'type':'slider','min':1,'max':5}," +
             "'not an element']}";
 
         [Fact]
@@ -184,7 +196,7 @@ namespace BrireDor.Tests
         }
 
         [Fact]
-        public void PortfolioKeepsItsReceivedItems()
+        public void PortfolioKeepsItsItemsAndTheirTypes()
         {
             var compliment = Parse<Compliment>("{'id':'c1','type':'champagne','comment':'Great','created':'2020-02-01T00:00:00Z'}");
             var feedback = Parse<Feedback>("{'id':'f1','question':'Q','score':8,'comment':'Good'}");
@@ -192,13 +204,15 @@ namespace BrireDor.Tests
             {
                 ListViewItem<OverviewItem>.FromCompliment(compliment, OverviewType.ComplimentReceived),
                 ListViewItem<OverviewItem>.FromFeedback(feedback, OverviewType.FeedbackReceived),
+                ListViewItem<OverviewItem>.FromCompliment(compliment, OverviewType.ComplimentGiven),
+                ListViewItem<OverviewItem>.FromFeedback(feedback, OverviewType.FeedbackGiven),
             };
             received[0].PortfolioImagePath = "photo.jpg";
             var saved = new PortfolioItem { PortfolioOverviewItems = received };
 
             var items = new PortfolioItem { portfolioOverviewItemsJson = saved.portfolioOverviewItemsJson }.PortfolioOverviewItems;
 
-            Assert.Equal(new[] { OverviewType.ComplimentReceived, OverviewType.FeedbackReceived }, items.Select(i => i.OverviewType));
+            Assert.Equal(new[] { OverviewType.ComplimentReceived, OverviewType.FeedbackReceived, OverviewType.ComplimentGiven, OverviewType.FeedbackGiven }, items.Select(i => i.OverviewType));
             Assert.Equal(ComplimentType.Champagne, ((Compliment)items[0].Model).Type);
             Assert.Equal("photo.jpg", items[0].PortfolioImagePath);
             Assert.Equal(8, ((Feedback)items[1].Model).Score);

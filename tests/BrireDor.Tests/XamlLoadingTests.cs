@@ -68,6 +68,7 @@ namespace BrireDor.Tests
             Assert.Contains(Tree(cells[0]).OfType<Label>(), l => l.Text == "+2");
             Assert.DoesNotContain(Tree(cells[1]).OfType<Label>(), l => l.Text?.StartsWith("+") == true);
             Assert.Contains(Tree(cells[0]).OfType<Image>(), i => (i.Source as FileImageSource)?.File == "image1.jpg" && (int)i.GetValue(Grid.ColumnSpanProperty) == 4);
+            Assert.Equal("", new Converters.PortfolioImagePathConverter().Convert(null, typeof(ImageSource), "0", null));
         }
 
         [Fact]

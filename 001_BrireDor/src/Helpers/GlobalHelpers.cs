@@ -33,14 +33,14 @@ namespace BrireDor.Helpers
                 notificationMessage.NotificationType = NotificationType.Questionnaire_Review_Received;
                 var substring = "/app/reviews/";
                 var startIndex = data.IndexOf(substring) + substring.Length;
-                var endIndex = data.IndexOf("?");
+                var endIndex = data.Contains("?") ? data.IndexOf("?") : data.Length;
                 notificationMessage.UniqueID = data.Substring(startIndex, endIndex - startIndex);
             }
             else if (data.Contains("/ad-hoc-reviews/"))
             {
                 var substring = "/ad-hoc-reviews/";
                 var startIndex = data.IndexOf(substring) + substring.Length;
-                var endIndex = data.IndexOf("?");
+                var endIndex = data.Contains("?") ? data.IndexOf("?") : data.Length;
                 if (data.Contains("/app/users/"))
                 {
                     notificationMessage.NotificationType = NotificationType.Adhoc_Review_Received;
@@ -56,7 +56,7 @@ namespace BrireDor.Helpers
                 notificationMessage.NotificationType = NotificationType.Compliment_Received;
                 var substring = "/app/compliments/";
                 var startIndex = data.IndexOf(substring) + substring.Length;
-                var endIndex = data.IndexOf("?");
+                var endIndex = data.Contains("?") ? data.IndexOf("?") : data.Length;
                 notificationMessage.UniqueID = data.Substring(startIndex, endIndex - startIndex);
             }
             else if (data.Contains("/reviews/"))
@@ -64,7 +64,7 @@ namespace BrireDor.Helpers
                 notificationMessage.NotificationType = NotificationType.Questionnaire_Review_Requested;
                 var substring = "/reviews/";
                 var startIndex = data.IndexOf(substring) + substring.Length;
-                var endIndex = data.IndexOf("?");
+                var endIndex = data.Contains("?") ? data.IndexOf("?") : data.Length;
                 notificationMessage.UniqueID = data.Substring(startIndex, endIndex - startIndex);
             }
             else

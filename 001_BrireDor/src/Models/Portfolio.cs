@@ -59,7 +59,7 @@ namespace BrireDor.Models
                     case (int)OverviewType.ComplimentReceived:
                         Compliment compliment = new Compliment();
                         compliment.PopulateFromJson(result);
-                        var toadd = ListViewItem<OverviewItem>.FromCompliment(compliment, OverviewType.ComplimentReceived);
+                        var toadd = ListViewItem<OverviewItem>.FromCompliment(compliment, (OverviewType)overviewtype);
                         toadd.PortfolioImagePath = jtoken.Value<string>("PortfolioDBPath");
                         _portfolioOverviewItems.Add(toadd);
                         break;
@@ -67,7 +67,7 @@ namespace BrireDor.Models
                     case (int)OverviewType.FeedbackReceived:
                         Feedback feedback = new Feedback();
                         feedback.PopulateFromJson(result);
-                        var toaddFeedback = ListViewItem<OverviewItem>.FromFeedback(feedback, OverviewType.FeedbackReceived);
+                        var toaddFeedback = ListViewItem<OverviewItem>.FromFeedback(feedback, (OverviewType)overviewtype);
                         toaddFeedback.PortfolioImagePath = jtoken.Value<string>("PortfolioDBPath");
                         _portfolioOverviewItems.Add(toaddFeedback);
                         break;

@@ -78,9 +78,9 @@ namespace BrireDor.Models
                 return null;
             }
             var type = TypeFromString(json.Value<string>("type") ?? "");
-            if (type == QuestionnaireElementType.Invalid)
+            if (type == QuestionnaireElementType.Invalid && int.TryParse(json.Value<string>("type"), out var number))
             {
-                type = (QuestionnaireElementType)json.Value<int>("type");
+                type = (QuestionnaireElementType)number;
             }
             QuestionnaireElement ret;
             switch (type)
@@ -222,7 +222,7 @@ namespace BrireDor.Models
             {
                 this.Min = json.Value<int>("min");
                 this.Max = json.Value<int>("max");
-                this.Step = json.Value<int>("step");
+                this.Step = json.Value<int?>("step") ?? this.Step;
                 this.Value = json.Value<int>("value");
                 if (this.Value < this.Min)
                 {

@@ -88,7 +88,7 @@ namespace BrireDor.Models
 
         public void PopulateReviewer(IEnumerable<Contact> contacts)
         {
-            if (this.ReviewerEmail.Equals(this.Reviewer?.Email) == false)
+            if (string.Equals(this.ReviewerEmail, this.Reviewer?.Email) == false)
             {
                 this.Reviewer = contacts.FirstOrDefault(s => s.Email.Equals(this.ReviewerEmail));
             }

@@ -69,7 +69,7 @@ namespace BrireDor.Screens
         async void LoadContacts()
         {
             var contacts = await new ContactDataProvider().GetAll();
-            if (contacts?.Count > 0)
+            if (contacts?.Count > 0 && allGroupItems.Count == 0)
             {
                 // First Item = Colleague
                 allGroupItems.Add(new SelectReceiverGroup(Translations.Translations.LabelColleague, "C"));

@@ -222,9 +222,18 @@ namespace BrireDor.Screens.Portfolio
             Models.Profile profile = Models.Profile.Current();
 
             byte[] bytes;
-            using (var client = new HttpClient())
+            try
             {
-                bytes = await client.GetByteArrayAsync(profile.AvatarURI);
+                using (var client = new HttpClient())
+                {
+                    bytes = await client.GetByteArrayAsync(profile.AvatarURI);
+                }
+            }
+            catch (HttpRequestException)
+            {
+                HideActivityIndicator();
+                DisplayErrorBanner(Translations.Translations.InternalError);
+                return;
             }
 
             string[] prefferedLanguageArray = { Translations.Translations.Label_by,

@@ -15,19 +15,22 @@ namespace BrireDor.UI
             set { SetValue(AutoStartProperty, value); }
         }
 
+        bool pulsing;
+
         private void OnAutoStartChanged()
         {
             IsVisible = AutoStart;
-            if (!AutoStart)
+            if (!AutoStart || pulsing)
                 return;
 
+            pulsing = true;
             Device.StartTimer(TimeSpan.FromMilliseconds(900), () =>
             {
                 Scale = 1;
                 Opacity = 1;
                 this.ScaleTo(1.4, 800);
                 this.FadeTo(0, 800);
-                return AutoStart;
+                return pulsing = AutoStart;
             });
         }
     }

@@ -91,10 +91,10 @@ namespace BrireDor.Screens.Feedback
             SelectedPeopleListView.SelectedItem = null;
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             // If feedback shared reload the feedback with actual users
-            ReloadFeedback();
+            await ReloadFeedback();
 
             // If feedback reacted
             ReactedLabel.IsVisible = feedback.Reaction != null;

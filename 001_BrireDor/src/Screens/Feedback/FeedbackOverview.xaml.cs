@@ -350,7 +350,7 @@ namespace BrireDor.Screens.Feedback
             LeftLabel.Opacity = 0;
             PortfolioLabel.Opacity = 0;
             
-            await Task.WhenAny(
+            await Task.WhenAll(
                             PlusLayout.ScaleTo(8, animDuration, Easing.CubicOut),                        
 
                              PlusImage.RotateTo(45, animDuration, Easing.CubicOut),

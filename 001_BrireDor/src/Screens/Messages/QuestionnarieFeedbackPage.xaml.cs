@@ -47,7 +47,7 @@ namespace BrireDor.Screens.Messages
 
         var treatmentReview = await ServiceFactory.GetQuentionnarieItems(SelectedMessage.Model.QuestionnaireId).GetRequest();
         var questions = (Questionnaire)treatmentReview.ResultData;
-        SelectedMessage.Model.Questionnaire.Items = questions.Items;
+        SelectedMessage.Model.Questionnaire = questions;
 
         HideActivityIndicator();
       }
@@ -110,6 +110,10 @@ namespace BrireDor.Screens.Messages
           Navigation.PushAsync(new MessageSentPage(Translations.Translations.LabelYourFeedbackHasBeenSent, false, false))
         );
 
+      }
+      else
+      {
+        DisplayErrorBanner(serviceResult.ErrorMessage);
       }
     }
   }

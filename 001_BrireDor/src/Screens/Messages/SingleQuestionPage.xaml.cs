@@ -178,7 +178,7 @@ namespace BrireDor.Screens.Messages
 		{
             if (string.Equals(BindableProperties.GetTag(ButtonGiveCompliment), "Enabled"))
             {
-                var result = SendFeedBack();
+                await SendFeedBack();
             }
 		}
 		
@@ -196,6 +196,10 @@ namespace BrireDor.Screens.Messages
 					Navigation.PopAsync(false),
 					Navigation.PushAsync(new MessageSentPage(Translations.Translations.LabelYourFeedbackHasBeenSent,
 						false, false)));
+			}
+			else
+			{
+				DisplayErrorBanner(result.ErrorMessage);
 			}
 		}
 

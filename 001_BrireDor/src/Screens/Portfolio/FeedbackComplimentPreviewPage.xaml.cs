@@ -110,7 +110,7 @@ namespace BrireDor.Screens.Portfolio
 				var mediaOptions = new StoreCameraMediaOptions
 				{
 					Directory = "BrireDorPics",
-					Name = $"{DateTime.UtcNow}.jpg",
+					Name = $"{DateTime.UtcNow:yyyyMMddHHmmss}.jpg",
 					RotateImage = true,
 					CompressionQuality = imageCompressionRate
 				};

@@ -130,7 +130,7 @@ namespace BrireDor.Screens.Profile
                 var mediaOptions = new Plugin.Media.Abstractions.StoreCameraMediaOptions
                 {
                     Directory = "BrireDorPics",
-                    Name = $"{DateTime.UtcNow}.jpg",
+                    Name = $"{DateTime.UtcNow:yyyyMMddHHmmss}.jpg",
                     RotateImage = true,
                     CompressionQuality = profilePicCompressionRate
                 };
@@ -165,9 +165,11 @@ namespace BrireDor.Screens.Profile
             if (file != null)
             {
                 byte[] imageData;
+                using (file)
+                using (var stream = file.GetStream())
                 using (var memoryStream = new MemoryStream())
                 {
-                    file.GetStream().CopyTo(memoryStream); //copy into your memory-stream
+                    stream.CopyTo(memoryStream); //copy into your memory-stream
                     imageData = memoryStream.ToArray(); //back to byte[]
                 }
 

@@ -60,7 +60,7 @@ namespace BrireDor.Droid.Helpers
 
             intent.PutExtra("isFromNotification", true);
             intent.PutExtra("data", JsonConvert.SerializeObject(notificationMsg));
-            PendingIntent pendingIntent = PendingIntent.GetActivity(this, 1, intent, PendingIntentFlags.UpdateCurrent);
+            PendingIntent pendingIntent = PendingIntent.GetActivity(this, new Random().Next(), intent, PendingIntentFlags.UpdateCurrent);
 
             if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {

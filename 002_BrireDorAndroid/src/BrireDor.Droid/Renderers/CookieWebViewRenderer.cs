@@ -19,15 +19,18 @@ namespace BrireDor.Droid.Renderers
         protected override void OnElementChanged(ElementChangedEventArgs<CookieWebView> e)
         {
             base.OnElementChanged(e);
-            var webView = new Android.Webkit.WebView(Context);
-            webView.SetWebViewClient(new CookieWebViewClient(e.NewElement));
-            SetNativeControl(webView);
+            if (e.NewElement == null)
+                return;
+            if (Control == null)
+                SetNativeControl(new Android.Webkit.WebView(Context));
+            Control.SetWebViewClient(new CookieWebViewClient(e.NewElement));
             e.NewElement.ClearCache = () =>
             {
                 Control.ClearCache(true);
                 CookieManager.Instance.RemoveAllCookies(null);
             };
-            Control.LoadUrl(((UrlWebViewSource)e.NewElement.Source).Url);
+            if (e.NewElement.Source is UrlWebViewSource source)
+                Control.LoadUrl(source.Url);
         }
 
         class CookieWebViewClient : WebViewClient

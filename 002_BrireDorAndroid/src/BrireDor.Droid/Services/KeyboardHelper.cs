@@ -1,4 +1,6 @@
+using Android.Content;
 using Android.Views;
+using Android.Views.InputMethods;
 using BrireDor.Droid.Services;
 using BrireDor.Services.DependencyServices;
 using Plugin.CurrentActivity;
@@ -11,7 +13,10 @@ namespace BrireDor.Droid.Services
     {
         public void HideKeyboard()
         {
-            CrossCurrentActivity.Current.Activity?.Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);
+            var activity = CrossCurrentActivity.Current.Activity;
+            activity?.Window.SetSoftInputMode(SoftInput.StateAlwaysHidden);
+            var inputMethodManager = (InputMethodManager)activity?.GetSystemService(Context.InputMethodService);
+            inputMethodManager?.HideSoftInputFromWindow(activity.Window.DecorView.WindowToken, HideSoftInputFlags.None);
         }
     }
 }

@@ -296,7 +296,7 @@ namespace BrireDor.Droid.Services
             RoundedBitmapDrawable imgDrawable = RoundedBitmapDrawableFactory.Create(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Resources, sourceBitmap);
 
             //get the actual size of the bitmap
-            int imgDrawableSize = imgDrawable.Bitmap.ByteCount;
+            int imgDrawableSize = imgDrawable.Bitmap?.ByteCount ?? 0;
 
             imgDrawable.CornerRadius = cornerRadius * Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics.Density;
             return imgDrawable;

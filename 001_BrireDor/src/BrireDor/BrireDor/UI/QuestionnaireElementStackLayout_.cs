@@ -488,7 +488,7 @@ namespace BrireDor.UI
                 ((Image)layout.Children[0]).Source = "Checkbox";
                 towSelect.Value = (towSelect.Value.Where(V => V != uniqueID)).ToArray();
             }
-            else
+            else if (towSelect.Value.Length < towSelect.MaxSelected)
             {
                 ((Image)layout.Children[0]).Source = "Checkbox_checked";
                 Array.Resize(ref towSelect.Value, towSelect.Value.Length + 1);

@@ -12,7 +12,7 @@ namespace BrireDor.Converters
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
             var items = value as ObservableCollection<ListViewItem<OverviewItem>>;
-            if (int.TryParse(parameter.ToString(),out int index))
+            if (items != null && int.TryParse(parameter.ToString(),out int index))
             {
                 var result = items.Where(IL => !string.IsNullOrEmpty(IL.PortfolioImagePath))?.ToList();
 

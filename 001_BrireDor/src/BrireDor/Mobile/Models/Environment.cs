@@ -25,7 +25,7 @@ namespace BrireDor.Models
                 Organisation = json.Value<string>("organization") ?? "";
                 Host = json.Value<string>("host") ?? "";
                 EnvironmentName = json.Value<string>("environment") ?? "";
-                var jsonAuth = (JObject)json["authentication"];
+                var jsonAuth = json.Value<JObject>("authentication");
                 if (jsonAuth != null)
                 {
                     Authentication = new Authentication();

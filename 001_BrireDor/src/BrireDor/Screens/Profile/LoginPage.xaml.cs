@@ -312,6 +312,11 @@ namespace BrireDor.Screens.Profile
 
                 if (responseListProfiles.Success() && responseListProfiles.ResultData.GetType() == typeof(BrireDor.Models.Profile))
                     profile = (BrireDor.Models.Profile)responseListProfiles.ResultData;
+                else
+                {
+                    this.DisplayErrorBanner(Translations.Translations.InternalError);
+                    return;
+                }
 
                 profile.Email = EntryEmail.Text;
                 profile.EnvironmenOrganisation = selectedEnvironment.Organisation;

@@ -22,8 +22,9 @@ namespace BrireDor.Services
                 return QuestionnaireElement.ParseFromJson(JObject.Load(reader));
             }
 
-            var list = JArray.Load(reader).ToObject<List<QuestionnaireElement>>();
-            (existingValue as Questionnaire).Items = list;
+            var list = JArray.Load(reader).ToObject<List<QuestionnaireElement>>(serializer);
+            if (existingValue is Questionnaire questionnaire)
+                questionnaire.Items = list;
             return existingValue;
 
         }

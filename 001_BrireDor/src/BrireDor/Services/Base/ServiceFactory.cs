@@ -328,7 +328,7 @@ namespace BrireDor.Services
         /// <returns></returns>
         public static HttpOperation GetAdHocReviewService(string role, string fromDate, string toDate)
         {
-            return new OperationHelper(environment: Profile.Current()?.EnvironmentHost, endpoint: "api/" + HttpOperation.ApiVersion + "/ad-hoc-reviews?from=" + fromDate + "&to=" + toDate, model: new Feedback(), getAllowed: true);
+            return new OperationHelper(environment: Profile.Current()?.EnvironmentHost, endpoint: "api/" + HttpOperation.ApiVersion + "/ad-hoc-reviews?role=" + role + "&from=" + fromDate + "&to=" + toDate, model: new Feedback(), getAllowed: true);
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace BrireDor.Services.DataProviders
             }
         }
 
-        // Fetched items replace the stored ones; a failed fetch (null) gives the stored ones
+        // Fetched items, when there are any, replace the stored ones; a failed fetch (null) gives the stored ones
         protected async Task<List<T>> StoreOrRestore(List<T> items)
         {
             if (items == null)

@@ -51,6 +51,11 @@ namespace BrireDor.Services.DataProviders
                                 await Database.Instance().Update(token);
                             }
                         }
+                        else
+                        {
+                            token.TokenID = currentToken.TokenID;
+                            await Database.Instance().Update(token);
+                        }
                     }
                 }
             }

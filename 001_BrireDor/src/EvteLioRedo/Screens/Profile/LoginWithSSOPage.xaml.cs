@@ -37,7 +37,7 @@ namespace BrireDor.Screens.Profile {
             DisplayActivityIndicator(Translations.Translations.LabelLoading);
         }
 
-        private void OnNewURLLoaded(System.Net.CookieCollection cookieCollection,string URL)
+        private async void OnNewURLLoaded(System.Net.CookieCollection cookieCollection,string URL)
         {
             if (URL.ToLower().Contains("briredor") &&
                   !URL.ToLower().Contains("signin") &&
@@ -61,7 +61,10 @@ namespace BrireDor.Screens.Profile {
                         cookieContainer.Add(new Uri($"https://{environment.Host}/"), cookies);
 
                         CookieStorage.StoreCookies(cookieContainer);
-                        NavigateToHomeScreen();
+                        SSOWebView.OnNewURLLoaded -= OnNewURLLoaded;
+                        await NavigateToHomeScreen();
+                        SSOWebView.OnNewURLLoaded += OnNewURLLoaded;
+                        return;
                     }
                 }
             }
@@ -84,6 +87,11 @@ namespace BrireDor.Screens.Profile {
                 if (result.Success() && result.ResultData.GetType() == typeof(Models.Profile))
                 {
                     profile = (Models.Profile)result.ResultData;
+                }
+                else
+                {
+                    DisplayErrorBanner(BrireDor.Translations.Translations.InternalError);
+                    return;
                 }
                 profile.Email = entryEmail;
                 profile.EnvironmenOrganisation = environment.Organisation;

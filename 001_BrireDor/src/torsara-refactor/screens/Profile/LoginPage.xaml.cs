@@ -45,19 +45,19 @@ namespace BrireDor.Screens.Profile
                                 Style = (Style)Application.Current.Resources["LabelTitleStyle"],
                                 Margin = new Thickness(0),
                                 HorizontalOptions = LayoutOptions.Start,
-                            }.Bind(Label.TextProperty, "Organisation").Column(0).Row(1),
+                            }.Bind(Label.TextProperty, "Organisation").Column(0).Row(0),
                             new Label {
                                 TextColor = (Color)Application.Current.Resources["BoxBorderColor"],
                                 FontSize = 12,
                                 HorizontalOptions = LayoutOptions.Start,
                                 Margin = new Thickness(5,0,0,0),
-                            }.Bind(Label.TextProperty, "Host").Column(0).Row(2),
+                            }.Bind(Label.TextProperty, "Host").Column(0).Row(1),
                             new Image
                             {
                                 Source = "arrow_forward",
                                 VerticalOptions = LayoutOptions.Center,
                                 HorizontalOptions = LayoutOptions.End,
-                            }.Row(1).RowSpan(2).Column(1),
+                            }.Row(0).RowSpan(2).Column(1),
                         }
                     }
                 }

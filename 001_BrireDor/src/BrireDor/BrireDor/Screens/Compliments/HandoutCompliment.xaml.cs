@@ -98,11 +98,13 @@ namespace BrireDor.Screens.Compliments
         public void ContactsSelected(List<Contact> contacts)
         {
             if (contacts.Any())
+            {
                 HideBanner();
-            
-            SelectedContact = contacts[0];
-            LabelPlaceholder.Text = SelectedContact.Name;
-            LabelPlaceholder.TextColor = (Color)Application.Current.Resources["ColorText"];
+
+                SelectedContact = contacts[0];
+                LabelPlaceholder.Text = SelectedContact.Name;
+                LabelPlaceholder.TextColor = (Color)Application.Current.Resources["ColorText"];
+            }
         }
 
         void PlaceholderTapped()

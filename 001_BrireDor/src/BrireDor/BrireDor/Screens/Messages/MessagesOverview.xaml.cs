@@ -79,6 +79,7 @@ namespace BrireDor.Screens.Messages
             {
                 MessagesList.Add(Models.ListViewItem<Models.Message>.FromMessage(fr));
             }
+            Tabbar.IsMessagesExist = MessagesList.Count > 0;
             RequestedFeedbackList.SetRange(MessagesList);
             BottomTabBar.SetTabberMessageIcon(RequestedFeedbackList?.Count > 0);
             SetListViewInfo(RequestedFeedbackList);
@@ -173,7 +174,7 @@ namespace BrireDor.Screens.Messages
             LeftLabel.Opacity = 0;
             PortfolioLabel.Opacity = 0;
 
-            await Task.WhenAny(
+            await Task.WhenAll(
 
                 PlusLayout.ScaleTo(8, animDuration, Easing.CubicOut),
                 PlusImage.RotateTo(45, animDuration, Easing.CubicOut),

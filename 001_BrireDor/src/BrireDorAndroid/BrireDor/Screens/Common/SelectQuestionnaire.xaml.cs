@@ -128,7 +128,7 @@ namespace BrireDor.Screens.Common
             }
             else
             {
-                if (IsRequestFeedbackMode && EditorSearch.Text?.Length > QuestionCharactersMin)
+                if (IsRequestFeedbackMode && EditorSearch.Text?.Length >= QuestionCharactersMin)
                 {
                     feedbackRequestDraft.Request.Subject = EditorSearch.Text;
                     HideBanner();
@@ -168,7 +168,7 @@ namespace BrireDor.Screens.Common
 
         private void EditorMessage_Unfocused(object sender, FocusEventArgs e)
         {
-            if(EditorSearch.Text?.Length <= 0)
+            if(string.IsNullOrEmpty(EditorSearch.Text))
             {
                 LabelPlaceholder.IsVisible = true;
                 EditorSearch.HeightRequest = InitialEditorHeight;

@@ -137,6 +137,8 @@ namespace BrireDor.Models
                     return "flowers";
                 case ComplimentType.Champagne:
                     return "champagne";
+                case ComplimentType.Cake:
+                    return "cake";
                 default:
                     throw new Exception("ComplimentType not defined.");
             }
