@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using BrireDor.Services.DataProviders;
