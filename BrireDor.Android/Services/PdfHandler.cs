@@ -375,7 +375,7 @@ namespace BrireDor.Droid.Services
             SummaryTextView.TextFormatted = wordtoSpan1;
 
             //api 26 above
-            if ((int)BuildVersionCodes.O <= (int)Build.VERSION.SdkInt)
+            if (BuildVersionCodes.O <= Build.VERSION.SdkInt)
             {
                 ProjectDescriptionTextView.JustificationMode = BrireDorIntroTextView.JustificationMode = SummaryTextView.JustificationMode = JustificationMode.InterWord;
             }

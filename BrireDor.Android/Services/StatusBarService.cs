@@ -23,7 +23,7 @@ namespace BrireDor.Droid.Services
         public void SetStatusBar(Color color)
         {
             Activity activity = (Activity)Forms.Context;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 activity.Window.AddFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
                 activity.Window.SetStatusBarColor(color.ToAndroid());
@@ -33,7 +33,7 @@ namespace BrireDor.Droid.Services
         public void HideStatusBar()
         {
             Activity activity = (Activity)Forms.Context;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 activity.Window.ClearFlags(WindowManagerFlags.DrawsSystemBarBackgrounds);
             }
@@ -42,7 +42,7 @@ namespace BrireDor.Droid.Services
         public void SetTransperentStatusBar()
         {
             Activity activity = (Activity)Forms.Context;
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 21)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.Lollipop)
             {
                 activity.Window.AddFlags(WindowManagerFlags.LayoutNoLimits);
             }
