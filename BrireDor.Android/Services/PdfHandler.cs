@@ -390,11 +390,9 @@ namespace BrireDor.Droid.Services
 
             int? feedbackCount = portfolioItem.PortfolioOverviewItems.Where(P => P.OverviewType == OverviewType.FeedbackReceived).ToList()?.Count;
 
-            var TotalComplimentLength = new SpannableString($"{feedbackCount}x");
-            TotalFeedbackExtTextView.TextFormatted = TotalComplimentLength; //feedback
+            TotalFeedbackExtTextView.TextFormatted = new SpannableString($"{feedbackCount}x"); //feedback
 
-            var TotalFeedbackLength = new SpannableString($"{portfolioItem.PortfolioOverviewItems?.Count - feedbackCount}x");
-            TotalComplimentExtTextView.TextFormatted = TotalFeedbackLength; //compliment
+            TotalComplimentExtTextView.TextFormatted = new SpannableString($"{portfolioItem.PortfolioOverviewItems?.Count - feedbackCount}x"); //compliment
 
             sampleView.LayoutParameters = new ViewGroup.LayoutParams(document.PageWidth, document.PageHeight);
             RelativeLayout childRelativeLayout = sampleView.FindViewById<RelativeLayout>(Resource.Id.relativeLayout);
