@@ -224,7 +224,6 @@ namespace BrireDor.Droid.Services
 
                     if (!string.IsNullOrEmpty(item.PortfolioImagePath))
                     {
-                        float density = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics.Density;
                         overviewImageView.SetImageDrawable(GetRoundCornerImage(item.PortfolioImagePath, 5, 170, 270));
                         overviewFIconImageView.SetColorFilter(GetColorFromResource(Resource.Color.ImageCaptionBackgroundColor), PorterDuff.Mode.SrcIn);
                     }
@@ -294,9 +293,6 @@ namespace BrireDor.Droid.Services
         {
             var sourceBitmap = GetSampledBitmapFromFilePath(filePath, width, height);
             RoundedBitmapDrawable imgDrawable = RoundedBitmapDrawableFactory.Create(Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Resources, sourceBitmap);
-
-            //get the actual size of the bitmap
-            int imgDrawableSize = imgDrawable.Bitmap?.ByteCount ?? 0;
 
             imgDrawable.CornerRadius = cornerRadius * Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics.Density;
             return imgDrawable;
@@ -458,8 +454,6 @@ namespace BrireDor.Droid.Services
 
             if (!string.IsNullOrEmpty(listViewItem.PortfolioImagePath))
             {
-                float density = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics.Density;
-
                 var fileInfo = new Java.IO.File(listViewItem.PortfolioImagePath);
                 if (fileInfo.Exists())
                 {
