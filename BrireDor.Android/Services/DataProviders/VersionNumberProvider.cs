@@ -15,8 +15,7 @@ namespace BrireDor.Droid.Services.DataProviders
         {
             try
             {
-                PackageInfo info = GetPackageInfo();
-                return info.VersionName;
+                return GetPackageInfo().VersionName;
             }
             catch (PackageManager.NameNotFoundException)
             {
@@ -28,8 +27,7 @@ namespace BrireDor.Droid.Services.DataProviders
         {
             try
             {
-                int build = GetPackageInfo().VersionCode;
-                return build.ToString();
+                return GetPackageInfo().VersionCode.ToString();
             }
             catch(PackageManager.NameNotFoundException)
             {
