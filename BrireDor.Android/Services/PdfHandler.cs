@@ -282,9 +282,8 @@ namespace BrireDor.Droid.Services
                           ((float)targetHeight)) / 2), Path.Direction.Ccw);
 
             canvas.ClipPath(path);
-            Bitmap sourceBitmap = scaleBitmapImage;
-            canvas.DrawBitmap(sourceBitmap, new Rect(0, 0, sourceBitmap.Width,
-                              sourceBitmap.Height), new Rect(0, 0, targetWidth,
+            canvas.DrawBitmap(scaleBitmapImage, new Rect(0, 0, scaleBitmapImage.Width,
+                              scaleBitmapImage.Height), new Rect(0, 0, targetWidth,
             targetHeight), null);
             return targetBitmap;
         }
