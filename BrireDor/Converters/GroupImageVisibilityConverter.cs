@@ -9,8 +9,8 @@ namespace BrireDor.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            var obj = value as ListViewItem<Contact>;
-            if (value != null && obj.Model == null)
+            var item = value as ListViewItem<Contact>;
+            if (value != null && item.Model == null)
                 return true;
 
             return false;          
