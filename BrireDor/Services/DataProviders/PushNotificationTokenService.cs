@@ -15,8 +15,8 @@ namespace BrireDor.Services.DataProviders
             var savedItems = await GetAllFromStorage<NotificationToken>();
             if (savedItems != null)
             {
-                var storedTokenID = savedItems?.FirstOrDefault();
-                await PostPushNotificationToken(storedTokenID);
+                var storedToken = savedItems?.FirstOrDefault();
+                await PostPushNotificationToken(storedToken);
             }
         }
 
