@@ -8,10 +8,10 @@ namespace BrireDor.ValidationRules
 
         public string ValidationMessage { get; set; }
 
-        public TextLengthValidationRule(int minLength, int value, bool isRequired = true)
+        public TextLengthValidationRule(int minLength, int maxLength, bool isRequired = true)
         {
             this.minLength = minLength;
-            this.maxLength = value;
+            this.maxLength = maxLength;
             this.isRequired = isRequired;
         }
 

@@ -14,7 +14,7 @@ namespace BrireDor.Tests
         [InlineData("abc", 1, true, true)]
         public void TextLengthRule(string text, int minLength, bool isRequired, bool expected)
         {
-            Assert.Equal(expected, new TextLengthValidationRule(minLength, value: 10, isRequired: isRequired).Check(text));
+            Assert.Equal(expected, new TextLengthValidationRule(minLength, maxLength: 10, isRequired: isRequired).Check(text));
         }
 
         [Theory]
@@ -33,7 +33,7 @@ namespace BrireDor.Tests
             var entry = new Entry();
             var emailValidator = new EntryValidator(entry, new IsNotNullOrEmptyRule<string>(), new TextLengthValidationRule(1, 255, false), RegexValidationRule.EmailRule());
             var editor = new Editor { Text = new string('x', 1001) };
-            var editorValidator = new EditorValidator(editor, new TextLengthValidationRule(1, value: 1000, isRequired: false));
+            var editorValidator = new EditorValidator(editor, new TextLengthValidationRule(1, maxLength: 1000, isRequired: false));
 
             Assert.False(emailValidator.Validate());
             entry.Text = "ann@acme.test";

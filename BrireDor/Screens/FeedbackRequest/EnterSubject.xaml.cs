@@ -30,7 +30,7 @@ namespace BrireDor.Screens.FeedbackRequest
             NavigationBarVisible = true;
 
             //Setup custom validation options
-            SubjectValidator = new EntryValidator(EntrySubject, new TextLengthValidationRule(minLength: 1, value: 255));
+            SubjectValidator = new EntryValidator(EntrySubject, new TextLengthValidationRule(minLength: 1, maxLength: 255));
 
             //Validation event handlers
             ButtonNext.Clicked += ButtonNext_Clicked;

@@ -55,8 +55,8 @@ namespace BrireDor.Screens.Portfolio
             InitializeComponent();
             SetData();
             SetBottomButtonDisable();
-            TextValidator = new EditorValidator(TitleEditor, new TextLengthValidationRule(1, value: 1000, isRequired: false));
-            DescriptionValidator = new EditorValidator(DescriptionEditor, new TextLengthValidationRule(1, value: 1000, isRequired: false));
+            TextValidator = new EditorValidator(TitleEditor, new TextLengthValidationRule(1, maxLength: 1000, isRequired: false));
+            DescriptionValidator = new EditorValidator(DescriptionEditor, new TextLengthValidationRule(1, maxLength: 1000, isRequired: false));
         }
 
         public PortfolioCreatePage(PortfolioItem portfolioItem)
@@ -79,8 +79,8 @@ namespace BrireDor.Screens.Portfolio
             SetBottomButtonEnable();
             CreatePortfolioButton.Text = Translations.Translations.Label_Updatepdf;
             //Setting validator
-            TextValidator = new EditorValidator(TitleEditor, new TextLengthValidationRule(1, value: 1000, isRequired: false));
-            DescriptionValidator = new EditorValidator(DescriptionEditor, new TextLengthValidationRule(1, value: 1000, isRequired: false));
+            TextValidator = new EditorValidator(TitleEditor, new TextLengthValidationRule(1, maxLength: 1000, isRequired: false));
+            DescriptionValidator = new EditorValidator(DescriptionEditor, new TextLengthValidationRule(1, maxLength: 1000, isRequired: false));
             TitleEditor.TextChanged += TitleEditor_TextChanged;
             DescriptionEditor.TextChanged += DescriptionEditor_TextChanged;
         }
