@@ -16,7 +16,7 @@ namespace BrireDor.Models
         public List<ServiceRelationship> serviceRelationships { get; set; }
     }
 
-    public class RegisterImageResponse
+    public class RegisterImageRequest
     {
         public RegisterUploadRequest registerUploadRequest { get; set; }
     }
