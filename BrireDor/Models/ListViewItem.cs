@@ -111,8 +111,7 @@ namespace BrireDor.Models
         public event PropertyChangedEventHandler PropertyChanged;
         public virtual void OnPropertyChanged(string propertyName = null)
         {
-            var ev = PropertyChanged;
-            ev?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         public static ListViewItem<Contact> FromContact(Contact contact)

@@ -52,7 +52,7 @@ namespace BrireDor.Models
             foreach (JToken jtoken in jsonarray)
             {
                 var result = jtoken.Value<JObject>("Model");
-                var overviewtype = (int)(JValue)jtoken.Value<JValue>("OverviewType");
+                var overviewtype = (int)jtoken.Value<JValue>("OverviewType");
                 switch (overviewtype)
                 {
                     case (int)OverviewType.ComplimentGiven:
