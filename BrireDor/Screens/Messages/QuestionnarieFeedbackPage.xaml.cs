@@ -45,9 +45,8 @@ namespace BrireDor.Screens.Messages
       {
         DisplayActivityIndicator(Translations.Translations.LabelLoading);
 
-        var treatmentReview = await ServiceFactory.GetQuentionnarieItems(SelectedMessage.Model.QuestionnaireId).GetRequest();
-        var questions = (Questionnaire)treatmentReview.ResultData;
-        SelectedMessage.Model.Questionnaire = questions;
+        var questionnaireResult = await ServiceFactory.GetQuentionnarieItems(SelectedMessage.Model.QuestionnaireId).GetRequest();
+        SelectedMessage.Model.Questionnaire = (Questionnaire)questionnaireResult.ResultData;
 
         HideActivityIndicator();
       }
