@@ -51,7 +51,7 @@ namespace BrireDor.Screens.Profile
             DisplayActivityIndicator(Translations.Translations.LabelLoading);
 
             var languageId = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName;
-            var loginCommand = ServiceFactory.GetPasswordResetService(environment.Host);
+            var passwordResetService = ServiceFactory.GetPasswordResetService(environment.Host);
 
             var commandBody = new
             {
@@ -59,7 +59,7 @@ namespace BrireDor.Screens.Profile
                 languageId = languageId
             };
 
-            var result = await loginCommand.PostRequest(commandBody);
+            var result = await passwordResetService.PostRequest(commandBody);
 
             HideActivityIndicator();
 
