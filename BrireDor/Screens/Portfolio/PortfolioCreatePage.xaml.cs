@@ -189,8 +189,8 @@ namespace BrireDor.Screens.Portfolio
                     HideBanner();
                 }
 
-                var permScope = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
-                if (permScope != PermissionStatus.Granted)
+                var storagePermissionStatus = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Storage);
+                if (storagePermissionStatus != PermissionStatus.Granted)
                 {
                     var results = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
                     if (results[Permission.Storage] == PermissionStatus.Granted)
