@@ -458,7 +458,7 @@ namespace BrireDor.Screens.Messages
 
 		private static string Translate(string key)
 		{
-			return (string)((Xamarin.Forms.Xaml.IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+			return (string)new TranslateExtension { Text = key }.ProvideValue(null);
 		}
 
 		#endregion

@@ -39,7 +39,7 @@ namespace BrireDor.Screens.Profile
 
         private static string Translate(string key)
         {
-            return (string)((IMarkupExtension)new TranslateExtension { Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { Text = key }.ProvideValue(null);
         }
 
         private static T GetResource<T>(string key)

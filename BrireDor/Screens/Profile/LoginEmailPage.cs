@@ -32,8 +32,7 @@ namespace BrireDor.Screens.Profile
         public LoginEmailPage()
         {
             InitializeComponent();
-            var ColorBackground = (Color)Application.Current.Resources["ColorBackground"];
-            RootLayout.BackgroundColor = ColorBackground;
+            RootLayout.BackgroundColor = (Color)Application.Current.Resources["ColorBackground"];
 #if __IOS__
             EntryTopSpaceView.WidthRequest = 30;
 #endif
