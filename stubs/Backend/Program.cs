@@ -288,9 +288,9 @@ api.MapGet("/compliments", (HttpContext c) =>
 api.MapPost("/compliments", (HttpContext c) =>
 {
     var b = Body(c);
-    var to = store.Users.FirstOrDefault(u => u.Id == (Str(b, "contactHash") ?? Str(b, "Id")) && u.Env == Me(c).Env);
+    var to = store.Users.FirstOrDefault(u => u.Id == Str(b, "contactHash") && u.Env == Me(c).Env);
     if (to == null) return Results.NotFound();
-    var x = new Compliment { Id = Store.NewId(), From = Me(c).Id, To = to.Id, Type = Str(b, "complimentType") ?? Str(b, "Message"), Comment = Str(b, "comment") ?? Str(b, "Content") ?? "", Created = DateTime.UtcNow };
+    var x = new Compliment { Id = Store.NewId(), From = Me(c).Id, To = to.Id, Type = Str(b, "complimentType"), Comment = Str(b, "comment") ?? "", Created = DateTime.UtcNow };
     store.Compliments.Add(x);
     return Created(x.Id);
 });

@@ -50,7 +50,7 @@ namespace BrireDor.Screens.Compliments
 
 			var request = ServiceFactory.GetComplimentsService();
             var response = await request.PostRequest(new { 
-                Draft.ToContact.Id, Message = Compliment.TypeAsString(Draft.Type), Content = Draft.Comment, HasApproved = is_voice_used, HasEdited = text_edited});
+                contactHash = Draft.ToContact.Id, complimentType = Compliment.TypeAsString(Draft.Type), comment = Draft.Comment, voiceToText = is_voice_used, editedManually = text_edited});
 			HideActivityIndicator();
 
 			if (response.Success())
