@@ -82,10 +82,10 @@ namespace BrireDor.Screens.Common
             ListView.BeginRefresh();
             Groups = await new GroupDataProvider().GetAll();
 
-            List<Questionnaire> dummyQuestionnaires = await new QuestionnaireDataProvider().GetQuestionaries(IsRequestFeedbackMode ? "requested" : "unrequested");
+            List<Questionnaire> questionnaires = await new QuestionnaireDataProvider().GetQuestionaries(IsRequestFeedbackMode ? "requested" : "unrequested");
 
 
-            if (Groups == null || dummyQuestionnaires == null)
+            if (Groups == null || questionnaires == null)
             {
                 DisplayErrorBanner(Translations.Translations.ErrorMessageFetchQuestionnairesFailed);
                 ListView.EndRefresh();
@@ -103,11 +103,11 @@ namespace BrireDor.Screens.Common
 
                 questionnaireIDS = questionnaireIDS.Distinct().ToList();
 
-                dummyQuestionnaires = dummyQuestionnaires.Where(Q => questionnaireIDS.Contains(Q.Id)).ToList();
+                questionnaires = questionnaires.Where(Q => questionnaireIDS.Contains(Q.Id)).ToList();
 
-                if (dummyQuestionnaires?.Count > 0)
+                if (questionnaires?.Count > 0)
                 {
-                    AllQuestionnaires = dummyQuestionnaires;
+                    AllQuestionnaires = questionnaires;
                     FilterQuestionnaires(EditorSearch.Text);
                 }
                 else
