@@ -78,15 +78,15 @@ namespace BrireDor.Screens.Common
 
         private async void LoadShareFeedbackData()
         {
-            var contactsDataProvider = new Services.DataProviders.ContactDataProvider().GetAll();
-            var groupsDataProvider = new Services.DataProviders.GroupDataProvider().GetAll();
+            var contactsTask = new Services.DataProviders.ContactDataProvider().GetAll();
+            var groupsTask = new Services.DataProviders.GroupDataProvider().GetAll();
 
-            await Task.WhenAll(groupsDataProvider, contactsDataProvider);
+            await Task.WhenAll(groupsTask, contactsTask);
 
-            if (groupsDataProvider?.Result?.Count > 0)
+            if (groupsTask?.Result?.Count > 0)
             {
                 allGroupItems.Add(new SelectReceiverGroup(Translations.Translations.LabelTeams, "T"));
-                foreach (var groupItem in groupsDataProvider.Result)
+                foreach (var groupItem in groupsTask.Result)
                 {
                     ListViewItem<Contact> ci = new ListViewItem<Contact>();
                     ci.ID = groupItem.Id;
@@ -95,10 +95,10 @@ namespace BrireDor.Screens.Common
                     allGroupItems[allGroupItems.Count - 1].Add(ci);
                 }
             }
-            if (contactsDataProvider.Result?.Count > 0)
+            if (contactsTask.Result?.Count > 0)
             {
                 allGroupItems.Add(new SelectReceiverGroup(Translations.Translations.LabelColleague, "C"));
-                foreach (var contactItem in contactsDataProvider.Result)
+                foreach (var contactItem in contactsTask.Result)
                 {
                     if (preSelectedContacts == null || preSelectedContacts.Where(S => S.Id == contactItem.Id).FirstOrDefault() == null)
                         allGroupItems[allGroupItems.Count - 1].Add(ListViewItem<Contact>.FromContact(contactItem));
@@ -215,25 +215,25 @@ namespace BrireDor.Screens.Common
         private void PeopleListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             PeopleListView.SelectedItem = null;
-            var discoverItem = (ListViewItem<Contact>)e.Item;
+            var selectedItem = (ListViewItem<Contact>)e.Item;
 
-            if (selectedItems.Contains(discoverItem))
+            if (selectedItems.Contains(selectedItem))
             {
-                selectedItems.Remove(discoverItem);
+                selectedItems.Remove(selectedItem);
             }
             else
             {
-                selectedItems.Add(discoverItem);
+                selectedItems.Add(selectedItem);
             }
-            SelectedPeopleListView.ScrollTo(discoverItem, ScrollToPosition.End, true);
+            SelectedPeopleListView.ScrollTo(selectedItem, ScrollToPosition.End, true);
 
             SetSelectedContactsVisibility();
 
             foreach (var group in allGroupItems)
             {
-                if (group.Contains(discoverItem))
+                if (group.Contains(selectedItem))
                 {
-                    discoverItem.IsSelected = !discoverItem.IsSelected;
+                    selectedItem.IsSelected = !selectedItem.IsSelected;
                     return;
                 }
             }
@@ -241,8 +241,8 @@ namespace BrireDor.Screens.Common
             {
                 allGroupItems.Insert(0, new SelectReceiverGroup(Translations.Translations.Label_Externals, "E"));
             }
-            allGroupItems[0].Add(discoverItem);
-            discoverItem.IsSelected = true;
+            allGroupItems[0].Add(selectedItem);
+            selectedItem.IsSelected = true;
             EntrySearch.Text = string.Empty;
         }
 
