@@ -11,11 +11,10 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using File = Xamarin.Forms.Xaml.XamlFilePathAttribute;
 
 namespace BrireDor.Screens.Compliments
 {
-	[File("Screens/Compliments/ComplimentDetail.xaml")]
+	[XamlFilePath("Screens/Compliments/ComplimentDetail.xaml")]
 	public partial class ComplimentDetail : BasePage
 	{
         public Compliment Compliment;
@@ -219,9 +218,9 @@ namespace BrireDor.Screens.Compliments
             }
         }
 
-        private void LinkedInServices_ShowLoader(bool obj)
+        private void LinkedInServices_ShowLoader(bool show)
         {
-            if (obj)
+            if (show)
                 DisplayActivityIndicator(Translations.Translations.Label_Sharing);
             else
                 HideActivityIndicator();
