@@ -1,10 +1,9 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using File = Xamarin.Forms.Xaml.XamlFilePathAttribute;
 
 namespace BrireDor.Screens.Compliments
 {
-	[File("Screens/Compliments/ComplimentSent.xaml")]
+	[XamlFilePath("Screens/Compliments/ComplimentSent.xaml")]
 	public partial class ComplimentSent : BasePage
 	{
 		public ComplimentSent()

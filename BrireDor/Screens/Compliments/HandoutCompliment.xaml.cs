@@ -31,7 +31,7 @@ namespace BrireDor.Screens.Compliments
             NavigationBarVisible = true;
             this.isGiveFeedBackMode = isGiveFeedBackMode;
             ButtonNext.Clicked += ButtonNext_Clicked;
-            (LabelPlaceholder as View).GestureRecognizers.Add(new TapGestureRecognizer
+            LabelPlaceholder.GestureRecognizers.Add(new TapGestureRecognizer
             {
                 Command = new Command(() => PlaceholderTapped())
             });

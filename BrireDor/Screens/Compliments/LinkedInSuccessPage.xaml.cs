@@ -5,11 +5,10 @@ using BrireDor.Services;
 using BrireDor.Services.DependencyServices;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using File = Xamarin.Forms.Xaml.XamlFilePathAttribute;
 
 namespace BrireDor.Screens.Compliments
 {
-    [File("Screens/Compliments/LinkedInSuccessPage.xaml")]
+    [XamlFilePath("Screens/Compliments/LinkedInSuccessPage.xaml")]
     public partial class LinkedInSuccessPage : BasePage
     {
         private string linkedIn_post_id;

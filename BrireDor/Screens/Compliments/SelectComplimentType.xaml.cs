@@ -3,11 +3,10 @@ using BrireDor.Models;
 using BrireDor.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using File = Xamarin.Forms.Xaml.XamlFilePathAttribute;
 
 namespace BrireDor.Screens.Compliments
 {
-    [File("Screens/Compliments/SelectComplimentType.xaml")]
+    [XamlFilePath("Screens/Compliments/SelectComplimentType.xaml")]
     public partial class SelectComplimentType : BasePage, IEnterMessageDelegate
     {
         private Compliment Draft { get; set; }
