@@ -13,7 +13,7 @@ namespace BrireDor.UI
     {
         public static readonly BindableProperty ActiveTabProperty = BindableProperty.Create(
           "ActiveTab", typeof(string), typeof(Tabbar), "", BindingMode.OneWay,
-          null, HandleBindingPropertyChangingDelegate);
+          null, HandleBindingPropertyChangedDelegate);
 
         public double TabbarHeight { get; set; }
 
@@ -100,7 +100,7 @@ namespace BrireDor.UI
             }
         }
 
-        private static void HandleBindingPropertyChangingDelegate(BindableObject bindable, object oldValue, object newValue)
+        private static void HandleBindingPropertyChangedDelegate(BindableObject bindable, object oldValue, object newValue)
         {
             var tabbar = ((Tabbar)bindable);
             tabbar.ActiveTab = newValue.ToString();
